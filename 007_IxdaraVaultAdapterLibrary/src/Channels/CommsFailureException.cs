@@ -1,0 +1,17 @@
+using System;
+
+
+namespace Ixdara.Vault.AdapterLibrary.Channels
+{
+    internal class CommsFailureException : Exception
+    {
+        #region constructors
+
+        public CommsFailureException()
+            : base("Communications failure")
+        {
+        }
+
+        #endregion
+    }
+}

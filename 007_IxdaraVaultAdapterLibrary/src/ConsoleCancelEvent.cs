@@ -1,0 +1,15 @@
+#region Using Directives
+
+using GardaZo.POD.ExecutionFlow;
+using GardaZo.POD.Logging;
+
+#endregion
+namespace Ixdara.Vault.AdapterLibrary
+{
+    //==============================================================================
+    /// <summary>
+    /// Handler for console cancel events.
+    /// </summary>
+    internal delegate void ConsoleCancelHandler();
+    //==============================================================================
+}

@@ -1,0 +1,9 @@
+#region Using Directives
+
+#endregion
+namespace Ixdara.Vault.AdapterLibrary.UI.CommonForms
+{
+    //==============================================================================
+    internal delegate void UIDelegate();
+    //==============================================================================
+}
