@@ -1,6 +1,5 @@
 #region Using Directives
 
-using GardaZo.POD.ExecutionFlow;
 using GardaZo.POD.Logging;
 
 using Ixdara.Vault.AdapterLibrary.UI.DialogActions;

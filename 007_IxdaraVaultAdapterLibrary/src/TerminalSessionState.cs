@@ -215,7 +215,7 @@ namespace Ixdara.Vault.AdapterLibrary
         /// block, the index of the blocking restriction is recorded; it stays -1 from StartRequest
         /// otherwise.
         /// </summary>
-        public bool CheckCardRestrictions(string prefix, PermittedTransactionType[] restrictedTypes)
+        public bool CheckCardRestrictions(string prefix, params PermittedTransactionType[] restrictedTypes)
         {
             bool pass = false;
             int i = 0;

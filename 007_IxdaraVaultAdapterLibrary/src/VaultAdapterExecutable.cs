@@ -10,7 +10,6 @@ using System.Windows.Forms;
 
 using GardaZo.POD;
 using GardaZo.POD.Crypto;
-using GardaZo.POD.ExecutionFlow;
 using GardaZo.POD.Logging;
 using GardaZo.POD.Net.TCP;
 using GardaZo.POD.Threading;

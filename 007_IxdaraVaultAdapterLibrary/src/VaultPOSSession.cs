@@ -6,7 +6,6 @@ using System.Net;
 
 using GardaZo.POD;
 using GardaZo.POD.Net.TCP;
-using GardaZo.POD.ExecutionFlow;
 using GardaZo.POD.Logging;
 using GardaZo.POD.Encoders;
 using GardaZo.POD.Streams;

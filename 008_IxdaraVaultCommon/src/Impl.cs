@@ -88,13 +88,27 @@ namespace Ixdara.Vault.Common {
             ConfigCancelled,
             ConfigFailed,
             CorruptDataFiles,
-            NetworkError
+            NetworkError,
+
+            // Other names of the values above, as the adapter uses them.
+            RestartRequired = Restart,
+            Cancelled = ConfigCancelled,
+            NotConfigured = ConfigCancelled,
+            Error = ConfigFailed,
+            ConfigAuthError = ConfigFailed,
+            FatalError = CorruptDataFiles,
+            InitError = CorruptDataFiles,
+            SocketError = NetworkError
         }
 
         public enum DataFileVersion {
             First,
             V295,
-            Latest
+            Latest,
+
+            // The names the adapter uses: version 0 is the first file, version 2 the latest.
+            Version0 = First,
+            Version2 = Latest
         }
     }
 
@@ -137,7 +151,15 @@ namespace Ixdara.Vault.Common {
         CustomerReceipt,
         MerchantReceipt,
         [System.Obsolete("Use MerchantReceipt instead")]
-        SignatureSlip
+        SignatureSlip,
+
+        /// <summary>A copy of an earlier receipt.</summary>
+        Duplicate = 4,
+
+        // Other names of the values above, as the adapter uses them.
+        Both = Unspecified,
+        Receipt = CustomerReceipt,
+        Journal = MerchantReceipt
     }
 
     /// <summary>

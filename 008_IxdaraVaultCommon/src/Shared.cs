@@ -11,6 +11,12 @@ namespace Ixdara.Vault.Common {
 
 		/// <summary>No transactions can be performed on a PINPad.</summary>
 		None,
+
+		/// <summary>Payments (as a restricted type: the card may not be used for payments).</summary>
+		Payment = 3,
+
+		/// <summary>Pre-authorisations and offline payments.</summary>
+		PreAuthorisation = 4,
     }
 
     /// <summary>
@@ -28,7 +34,13 @@ namespace Ixdara.Vault.Common {
         Savings,
 
         /// <summary>Credit account type</summary>
-        Credit
+        Credit,
+
+        // Other names of the values above, as the adapter writes them.
+        UnselectedType = Default,
+        ChequeSelected = Cheque,
+        SavingsSelected = Savings,
+        CreditSelected = Credit
 	}
 
 
@@ -67,7 +79,50 @@ namespace Ixdara.Vault.Common {
 		InvalidAccount      =  9,
         
         /// <summary>The Vault session is not open</summary>
-        NoSession           = 10
+        NoSession           = 10,
+
+        /// <summary>The connection to the adapter or terminal was lost. Result is unknown</summary>
+        Connection          = 11,
+
+        /// <summary>The request held invalid data</summary>
+        InvalidData         = 12,
+
+        /// <summary>The TxID was used before: repeat the original, or reverse it</summary>
+        RepeatAndReversal   = 13,
+
+        /// <summary>The transaction was declined</summary>
+        Declined            = 14,
+
+        /// <summary>Transaction was performed (as some hosts report it)</summary>
+        Okay                = 15,
+
+        /// <summary>The PIN entered was wrong</summary>
+        WrongPin            = 16,
+
+        /// <summary>The transaction is not allowed for this card</summary>
+        NotAllowed          = 17,
+
+        /// <summary>The transaction was rejected</summary>
+        Rejected            = 18,
+
+        /// <summary>The authorisation was invalid</summary>
+        InvalidAuthorise    = 19,
+
+        /// <summary>Too many wrong PIN entries</summary>
+        PINTryLimitExceeded = 20,
+
+        // Other names of the values above.
+        Successful          = Success,
+        Approved            = Success,
+        Failed              = Failure,
+        Error               = Failure,
+        PartialError        = PartialFailure,
+        SystemError         = SystemFailure,
+        Timedout            = TimedOut,
+        Timeout             = TimedOut,
+        UserDeclined        = Cancelled,
+        CommunicationError  = Connection,
+        BadData             = InvalidData
 
     }
 
@@ -82,7 +137,12 @@ namespace Ixdara.Vault.Common {
 		Online,
 
 		/// <summary>Transaction authorised using offline processing</summary>
-		Offline
+		Offline,
+
+		// Other names of the values above, as the adapter writes them.
+		UnknownProcessingMode = Unknown,
+		OnlineProcessing = Online,
+		OfflineProcessing = Offline
 	}
 
     /// <summary>

@@ -3,12 +3,12 @@ using System.Xml.Serialization;
 
 namespace WelraRix.Eftpos.WindcaveHIT.Helpers
 {
-	public class GeneralHelper
+	public static class GeneralHelper
 	{
 		/// <summary>
 		/// obj must not be null. Output written through StringWriter declares UTF-16 encoding.
 		/// </summary>
-		public static string SerializeToXML(object obj)
+		public static string SerializeToXML(this object obj)
 		{
 			string result = "";
 			using (StringWriter sww = new StringWriter())

@@ -50,7 +50,7 @@ namespace Ixdara.Vault.AdapterLibrary.Channels
 
         TransactionResult ProvisionalTransactionResult { get; set; }
 
-        bool CheckCardRestrictions(string prefix, PermittedTransactionType[] restrictedTypes);
+        bool CheckCardRestrictions(string prefix, params PermittedTransactionType[] restrictedTypes);
     }
     //==============================================================================
 }

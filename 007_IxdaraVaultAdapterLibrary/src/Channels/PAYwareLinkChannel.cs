@@ -62,7 +62,7 @@ namespace Ixdara.Vault.AdapterLibrary.Channels
                             IFSFServiceResponse responseMessage = IFSFMessage.Parse<IFSFServiceResponse>(responseString);
                             // A response for another request counts as a failed logon, not as a
                             // timeout.
-                            if (responseMessage.Matches(requestMessage))
+                            if (responseMessage.IsValidResponseTo(requestMessage))
                             {
                                 switch (responseMessage.OverallResult)
                                 {
@@ -124,7 +124,7 @@ namespace Ixdara.Vault.AdapterLibrary.Channels
                             if (responseString != null)
                             {
                                 IFSFServiceResponse responseMessage = IFSFMessage.Parse<IFSFServiceResponse>(responseString);
-                                if (responseMessage.Matches(requestMessage))
+                                if (responseMessage.IsValidResponseTo(requestMessage))
                                 {
                                     switch (responseMessage.OverallResult)
                                     {
@@ -262,7 +262,7 @@ namespace Ixdara.Vault.AdapterLibrary.Channels
                         if (responseString != null)
                         {
                             IFSFServiceResponse responseMessage = IFSFMessage.Parse<IFSFServiceResponse>(responseString);
-                            if (responseMessage.Matches(requestMessage))
+                            if (responseMessage.IsValidResponseTo(requestMessage))
                             {
                                 if (responseMessage.OverallResult == "Success")
                                 {
@@ -335,7 +335,7 @@ namespace Ixdara.Vault.AdapterLibrary.Channels
                             if (responseString != null)
                             {
                                 IFSFServiceResponse responseMessage = IFSFMessage.Parse<IFSFServiceResponse>(responseString);
-                                if (responseMessage.Matches(requestMessage))
+                                if (responseMessage.IsValidResponseTo(requestMessage))
                                 {
                                     if (responseMessage.OverallResult == "Success")
                                     {

@@ -84,7 +84,7 @@ namespace Ixdara.Vault.AdapterLibrary.Channels
                 if (count == 4)
                 {
                     long MSGLen = 0;
-                    NumberEncoding.MSB.BytesToNumber(bytes, 0, 4, ref MSGLen);
+                    NumberEncoding.MSB.BytesToNumber(bytes, 0, 4, out MSGLen);
 
                     if (MSGLen > 0)
                     {

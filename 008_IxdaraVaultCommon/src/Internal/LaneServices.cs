@@ -32,7 +32,7 @@ namespace Ixdara.Vault.Common.Internal
             // newest, and GetLatestAdapterTimestamp parses it back at fixed offsets.
             string adapterDirName = string.Format("{0:0000}{1:00}{2:00}-{3:00}{4:00}{5:00}", timeStamp.Year, timeStamp.Month, timeStamp.Day, timeStamp.Hour, timeStamp.Minute, timeStamp.Second);
 			string launchDir = Path.Combine(LaneServices.GetLaneRoot(laneID), @"Adapter\Versions\" + adapterDirName);
-			string yyyymmdd_executablePath = Path.Combine(GetLaneRoot(laneID), @"Adapter\Versions\" + adapterDirName + @"\Sektor.Vault.Adapter.exe");
+			string yyyymmdd_executablePath = Path.Combine(GetLaneRoot(laneID), @"Adapter\Versions\" + adapterDirName + @"\Ixdara.Vault.Adapter.exe");
 			// An existing folder counts as installed, so a second install with the same
 			// second-level timestamp is skipped even if the bytes differ.
 			if (!Directory.Exists(launchDir))
@@ -48,7 +48,7 @@ namespace Ixdara.Vault.Common.Internal
                 // The companion file holds the SHA-1 of the CRC32 in decimal text followed by the
                 // folder name. This ties the hash to both the content and the install time.
                 string crc32Timestamp = crc32.ToString() + adapterDirName;
-                using (FileStream fs = File.Create(Path.Combine(GetLaneRoot(laneID), @"Adapter\Versions\" + adapterDirName + @"\Sektor.Vault.Utils2.dll")))
+                using (FileStream fs = File.Create(Path.Combine(GetLaneRoot(laneID), @"Adapter\Versions\" + adapterDirName + @"\Ixdara.Vault.Utils2.dll")))
                 {
                     SHA1CryptoServiceProvider sha1 = new SHA1CryptoServiceProvider();
                     ByteArray hash = new ByteArray(sha1.ComputeHash(Encoding.UTF8.GetBytes(crc32Timestamp)));
@@ -112,7 +112,7 @@ namespace Ixdara.Vault.Common.Internal
                 string safeLaneId = RemoveInvalidChars(laneID);
 
                 string adapterParentDir = Path.GetDirectoryName(adapterPath);
-                string utilsPath = Path.Combine(adapterParentDir, "Zalledex.Vault.Utils2.dll");
+                string utilsPath = Path.Combine(adapterParentDir, "Ixdara.Vault.Utils2.dll");
 
                 // When a redirect is present, the adapter is copied to a per-lane folder under the
                 // machine-wide application data, and that copy is returned instead of the
@@ -167,7 +167,7 @@ namespace Ixdara.Vault.Common.Internal
                     // different name also takes part in this sort.
                     adapterDirectories.Sort();
                     string candidate = adapterDirectories[adapterDirectories.Count - 1];
-                    string executablePath = Path.Combine(candidate, "Zalledex.Vault.Adapter.exe");
+                    string executablePath = Path.Combine(candidate, "Ixdara.Vault.Adapter.exe");
                     // Only the newest folder is checked; if it lacks the executable, this throws
                     // rather than falling back to an older version.
                     if (!File.Exists(executablePath))

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Ixdara.Vault.AdapterLibrary.UI.CommonForms.Definitions;
+using static Ixdara.Vault.AdapterLibrary.UI.CommonForms.Definitions;
 using Ixdara.Vault.AdapterLibrary.UI.CommonForms;
 using Ixdara.Vault.AdapterLibrary.UI.SmallForms.Controls;
 

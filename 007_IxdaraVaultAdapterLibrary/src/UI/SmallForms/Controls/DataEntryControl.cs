@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using Ixdara.Vault.AdapterLibrary.UI.CommonForms.Definitions;
+using static Ixdara.Vault.AdapterLibrary.UI.CommonForms.Definitions;
 using Ixdara.Vault.AdapterLibrary.UI.CommonForms;
 using Ixdara.Vault.AdapterLibrary.UI.SmallForms.Controls;
 using Ixdara.Vault.AdapterLibrary.UI.StandardForms;

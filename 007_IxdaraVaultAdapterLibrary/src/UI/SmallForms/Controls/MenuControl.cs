@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Ixdara.Vault.AdapterLibrary.UI.CommonForms;
-using Ixdara.Vault.AdapterLibrary.UI.CommonForms.Definitions;
+using static Ixdara.Vault.AdapterLibrary.UI.CommonForms.Definitions;
 
 namespace Ixdara.Vault.AdapterLibrary.UI.SmallForms.Controls
 {

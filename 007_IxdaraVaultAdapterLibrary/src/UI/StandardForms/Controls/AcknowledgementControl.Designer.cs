@@ -3,10 +3,9 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Ixdara.Common.Controls;
-using Ixdara.Vault.AdapterLibrary.UI.CommonForms.Definitions;
+using static Ixdara.Vault.AdapterLibrary.UI.CommonForms.Definitions;
 using Glass;
 using Ixdara.Common;
-using Ixdara.Common.Definitions;
 using Ixdara.Vault.AdapterLibrary.Properties;
 
 namespace Ixdara.Vault.AdapterLibrary.UI.StandardForms.Controls

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.Drawing;
 
-using Ixdara.Vault.AdapterLibrary.UI.CommonForms.Definitions;
+using static Ixdara.Vault.AdapterLibrary.UI.CommonForms.Definitions;
 
 namespace Ixdara.Vault.AdapterLibrary.UI.StandardForms.Controls
     {

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using Ixdara.Common.Controls;
 using Ixdara.Vault.AdapterLibrary.UI.CommonForms;
-using Ixdara.Vault.AdapterLibrary.UI.CommonForms.Definitions;
+using static Ixdara.Vault.AdapterLibrary.UI.CommonForms.Definitions;
 
 namespace Ixdara.Vault.AdapterLibrary.UI.StandardForms.Controls
 {
