@@ -203,7 +203,7 @@ namespace Ixdara.Vault.AdapterLibrary
 
                 if (ThrowOnCancel)
                 {
-                    if (console_.CurrentAction.Result == DialogActions.ActionResult.Cancelled)
+                    if (console_.CurrentAction.Result == UI.DialogActions.ActionResult.Cancelled)
                     {
                         throw new ActionCancelledException();
                     }

@@ -36,14 +36,15 @@ namespace WelraRix.Eftpos.Base {
 
     /// <summary>
     /// Loads the details of the last transaction with a final outcome into the current action,
-    /// which keeps its own ActionToDo. With none saved the current action stays as it is.
+    /// which keeps its own ActionToDo and InTransaction. With none saved the current action stays
+    /// as it is.
     /// </summary>
     protected void LoadLastCompletedTransaction() {
       EftposAction saved = Read(LastCompletedTransactionFile);
       if (saved != null) {
-        EftposAction.eAction actionToDo = _EftposAction.ActionToDo;
+        saved.ActionToDo = _EftposAction.ActionToDo;
+        saved.InTransaction = _EftposAction.InTransaction;
         CopyPropertiesFrom(_EftposAction, saved);
-        _EftposAction.ActionToDo = actionToDo;
       }
     }
 

@@ -53,7 +53,7 @@ namespace WelraRix.Eftpos.Base {
     }
 
     protected static TextBox AddTextBox(Control parent, int x, int y, int width, int height) {
-      var box = new TextBox { Location = new Point(x, y), Size = new Size(width, height), Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical };
+      var box = new TextBox { Location = new Point(x, y), Size = new Size(width, height), Multiline = true, ReadOnly = true, TabStop = false, ScrollBars = ScrollBars.Vertical };
       parent.Controls.Add(box);
       return box;
     }

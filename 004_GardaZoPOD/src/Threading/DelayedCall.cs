@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 
 namespace GardaZo.POD.Threading
@@ -8,14 +9,25 @@ namespace GardaZo.POD.Threading
   /// </summary>
   public static class DelayedCall
   {
+    // Pending timers are held here until they fire, so the collector does not take them first.
+    private static readonly HashSet<Timer> pending_ = new HashSet<Timer>();
+
     public static void Begin(WaitCallback callback, TimeSpan delay, object state)
     {
       Timer timer = null;
       timer = new Timer(delegate
       {
+        lock (pending_)
+        {
+          pending_.Remove(timer);
+        }
         timer.Dispose();
         callback(state);
       });
+      lock (pending_)
+      {
+        pending_.Add(timer);
+      }
       timer.Change(delay, TimeSpan.FromMilliseconds(-1));
     }
   }

@@ -80,6 +80,8 @@ namespace Ixdara.Vault.AdapterLibrary.Channels
 
                     // Use UTF-8 text encoding
                     port_.Encoding = System.Text.Encoding.UTF8;
+                    // Buffer sizes can only be set while the port is closed.
+                    port_.WriteBufferSize = 8192;
                     port_.Open();           
                 }
 

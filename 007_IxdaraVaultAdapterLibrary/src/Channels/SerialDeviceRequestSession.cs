@@ -21,6 +21,28 @@ namespace Ixdara.Vault.AdapterLibrary.Channels
             ThreadPool.QueueUserWorkItem(new WaitCallback(InternalHandleRequest), request);
         }
 
+        /// <summary>
+        /// Takes a DeviceRequest from the terminal (handled on the thread pool) and returns true;
+        /// any other message is left to the caller as its response.
+        /// </summary>
+        public bool HandleMessage(string msg)
+        {
+            if (msg.Trim().Contains("DeviceRequest"))
+            {
+                HandleRequest(msg);
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// The request session that owned this one has ended: stop any device input in progress.
+        /// </summary>
+        public void Dispose()
+        {
+            Close();
+        }
+
         public event MessageHandler OnHandleResponse;
 
         // Public Methods (1) 

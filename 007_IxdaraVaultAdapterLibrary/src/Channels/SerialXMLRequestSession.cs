@@ -21,10 +21,9 @@ namespace Ixdara.Vault.AdapterLibrary.Channels
             try
             {
                 port_ = port;
-                // Set before any writes; the port is shared and owned by the SerialChannel, which
-                // disposes it.
-                port_.WriteBufferSize = 8192;
-                lastMessageTime_ = RealTimeClock.UtcNow.AddMilliseconds(-messageTimeout_);
+                // The port is shared and owned by the SerialChannel, which disposes it; bytes left
+                // from an earlier session are dropped.
+                port_.DiscardInBuffer();
 
                 deviceRequestSession_ = deviceRequestSession;
 
@@ -68,55 +67,6 @@ namespace Ixdara.Vault.AdapterLibrary.Channels
                 deviceRequestSession_ = null;
             }
         }
-
-        public void SendRequest(string request)
-        {
-            ThrowOnDisposed();
-            try
-            {
-                byte dle = 0x10;
-                byte sen = 0xff;
-                byte[] crlf = new byte[2] { 13, 10 };
-
-                // Longitudinal Redundancy Check
-                byte lrc = 0;
-
-                ByteArray requestBytes = StringEncoder.Encode(request, System.Text.Encoding.UTF8);
-
-                // LRC is XOR of all bytes and length
-                byte length = (byte)(request.Length);
-                lrc ^= length;
-                foreach (byte b in requestBytes)
-                {
-                    lrc ^= b;
-                }
-
-                if (lrc == dle)
-                {
-                    lrc = (byte)dle;
-                }
-
-                // Transmit start of transmission and length
-                ByteArray bytes = new ByteArray();
-                // Frame layout: DLE, 0xFF, length, CR LF, UTF-8 body, CR LF, LRC.
-                bytes.Append(new byte[3] { dle, sen, length });
-                bytes.Append(crlf);
-                bytes.Append(requestBytes);
-                bytes.Append(crlf);
-                bytes.Append(lrc);
-
-                port_.Write(bytes.ToArray(), 0, bytes.Count);
-
-                lastMessageTime_ = RealTimeClock.UtcNow;
-                logger_.LogDebug("Sent {0}", request);
-            }
-            catch (Exception ex)
-            {
-                error_ = true;
-                logger_.LogError("Failed sending message - {0}", ex);
-            }
-        }
-
 
         /// <summary>
         /// Messages the device session accepts as its own requests are handled there and the wait
@@ -196,41 +146,42 @@ namespace Ixdara.Vault.AdapterLibrary.Channels
         private void port_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
             logger_.LogTrace("port_DataReceived");
-            while (port_.BytesToRead != 0)
-            {                
-                byte[] buffer = new Byte[port_.BytesToRead];
-                int count = port_.Read(buffer, 0, buffer.Length);
-                if( count > 0 )
-                {
-                    logger_.LogTrace("Appending {0} bytes", count);
-                    receiveStream_.Write(buffer, 0, count);
-                }
-            }
-
-            if (port_.BytesToRead == 0)
+            // ProcessPort reads the same port under this lock; taking it keeps the two readers
+            // from interleaving their bytes. (Mono never raises this event; ProcessPort reads.)
+            lock (port_)
             {
-                if (receiveStream_.Length > 0)
+                while (port_.BytesToRead != 0)
+                {                
+                    byte[] buffer = new Byte[port_.BytesToRead];
+                    int count = port_.Read(buffer, 0, buffer.Length);
+                    if( count > 0 )
+                    {
+                        logger_.LogTrace("Appending {0} bytes", count);
+                        receiveStream_.Write(buffer, 0, count);
+                    }
+                }
+
+                if (port_.BytesToRead == 0)
                 {
-                    receiveStream_.Flush();
-                    byte[] bytes = receiveStream_.ToArray();
-                    // The buffer is emptied before it is handed on, so bytes that arrive later
-                    // start a fresh block.
-                    receiveStream_.SetLength(0);
-                    OnReceiveData(new ByteArray(bytes));
+                    if (receiveStream_.Length > 0)
+                    {
+                        receiveStream_.Flush();
+                        byte[] bytes = receiveStream_.ToArray();
+                        // The buffer is emptied before it is handed on, so bytes that arrive later
+                        // start a fresh block.
+                        receiveStream_.SetLength(0);
+                        OnReceiveData(new ByteArray(bytes));
+                    }
                 }
             }
-
         }
                 
-        // Fields (7) 
+        // Fields (5) 
 
         private static ClassLogger logger_ = new ClassLogger();
 
         private SerialPort port_;
         private MemoryStream receiveStream_ = new MemoryStream();
-
-        private DateTime lastMessageTime_;
-        private int messageTimeout_ = 2000;
 
         private SerialDeviceRequestSession deviceRequestSession_;
 

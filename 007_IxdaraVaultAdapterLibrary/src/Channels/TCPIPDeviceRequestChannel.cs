@@ -3,6 +3,7 @@ using System.Net.Sockets;
 using GardaZo.POD;
 using GardaZo.POD.Logging;
 using GardaZo.POD.Net.TCP;
+using GardaZo.POD.Streams;
 using GardaZo.POD.Threading;
 using GardaZo.POD.Encoders;
 

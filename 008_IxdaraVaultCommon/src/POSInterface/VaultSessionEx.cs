@@ -65,7 +65,8 @@ namespace Ixdara.Vault.POSInterface
             {
                 LaneServices.WriteDynamicConfiguration(configuration, laneID_, posID_);
             }
-            string adapter = Path.Combine(Path.GetDirectoryName(typeof(VaultSessionEx).Assembly.Location), AdapterFileName);
+            // CodeBase is where the library was loaded from, even when the runtime shadow-copies it.
+            string adapter = Path.Combine(Path.GetDirectoryName(new Uri(typeof(VaultSessionEx).Assembly.CodeBase).LocalPath), AdapterFileName);
             LaneServices.InstallAdapter(laneID_, File.ReadAllBytes(adapter), File.GetLastWriteTimeUtc(adapter));
             return Start();
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Ixdara.Vault.AdapterLibrary.UI.StandardForms.Controls;
 
 namespace Ixdara.Vault.AdapterLibrary.UI.DialogActions
 {
@@ -35,13 +34,24 @@ namespace Ixdara.Vault.AdapterLibrary.UI.DialogActions
             get { return true; }
         }
 
-        /// <summary>
-        /// There is only the one receipt selector, which both window sizes show.
-        /// </summary>
         public override Control CreateControl(bool smallControl) {
-            ReceiptSelectorControl control = new ReceiptSelectorControl();
-            control.Receipts = this.receipts_;
-            control.OnSelected += this.OnSelected;
+            Control control = null;
+
+            if (smallControl)
+            {
+                SmallForms.Controls.ReceiptSelectorControl smallSelector = new SmallForms.Controls.ReceiptSelectorControl();
+                smallSelector.Receipts = this.receipts_;
+                smallSelector.OnSelected += this.OnSelected;
+                control = smallSelector;
+            }
+            else
+            {
+                StandardForms.Controls.ReceiptSelectorControl standardSelector = new StandardForms.Controls.ReceiptSelectorControl();
+                standardSelector.Receipts = this.receipts_;
+                standardSelector.OnSelected += this.OnSelected;
+                control = standardSelector;
+            }
+
             return control;
         }
 

@@ -13,18 +13,12 @@ namespace Ixdara.Vault.AdapterLibrary.Channels
     /// <summary>
     /// Comms object passed to adapters
     /// </summary>
-    internal class SerialXMLRequestSession : DisposableObject, IXMLRequestSession
+    internal partial class SerialXMLRequestSession : DisposableObject, IXMLRequestSession
     {
         private const byte STX = 0x02;
         private const byte ETX = 0x03;
         private const byte ACK = 0x06;
         private const byte NAK = 0x15;
-
-        private static ClassLogger logger_ = new ClassLogger();
-
-        private SerialPort port_;
-        private SerialDeviceRequestSession deviceRequestSession_;
-        private bool error_ = false;
 
         /// <summary>
         /// List of fully read messages
@@ -34,22 +28,6 @@ namespace Ixdara.Vault.AdapterLibrary.Channels
         private ByteArray intermediateBuffer_ = new ByteArray();
 
         /// <summary>
-        /// Comms object constructor
-        /// </summary>
-        public SerialXMLRequestSession(SerialPort port, SerialDeviceRequestSession deviceRequestSession)
-        {
-            port_ = port;
-            port_.DiscardInBuffer();
-            deviceRequestSession_ = deviceRequestSession;
-
-            deviceRequestSession_.OnHandleResponse += new MessageHandler(ResponseHandler);
-        }
-
-        protected override void OnDispose()
-        {
-        }
-
-        /// <summary>
         /// Send a request to the Terminal
         /// </summary>
         /// <param name="request">Request to send</param>
@@ -57,42 +35,6 @@ namespace Ixdara.Vault.AdapterLibrary.Channels
         {
             ThrowOnDisposed();
             error_ = !SendMessage(request);
-        }
-
-        /// <summary>
-        /// Wait for response from Terminal
-        /// </summary>
-        /// <param name="timeout">Length of time to wait for response</param>
-		/// <returns>Response text. Null if timeout</returns>
-		/// <exception cref="CommsFailureException">Thrown when a communications failure has been detected</exception>
-		public string WaitForResponse(TimeSpan timeout)
-        {
-			ThrowOnDisposed();
-			if (error_)
-			{
-				throw new CommsFailureException();
-			}
-            string resp = null;
-            DateTime endTime = RealTimeClock.UtcNow.Add(timeout);
-            while (resp == null && timeout > TimeSpan.Zero)
-            {
-                string msg = GetNextMessage(timeout);
-                if (msg != null)
-                {
-                    if (msg.Trim().Contains("DeviceRequest"))
-                    {
-                        deviceRequestSession_.HandleRequest(msg);
-                    }
-                    else
-                    {
-                        resp = msg;
-                        logger_.LogDebug("Received message '{0}'", resp);
-                    }
-
-                }
-                timeout = endTime - RealTimeClock.UtcNow;
-            }
-            return resp;
         }
 
         /// <summary>
@@ -206,6 +148,14 @@ namespace Ixdara.Vault.AdapterLibrary.Channels
         }
 
         /// <summary>
+        /// Takes the next whole message, reading the port for at most one 50 ms slice.
+        /// </summary>
+        private string PopMessage()
+        {
+            return GetNextMessage(TimeSpan.Zero);
+        }
+
+        /// <summary>
         /// Read bytes from the serial port and process them
         /// </summary>
         /// <param name="timeout">Maximum amount of time to wait for bytes to be read</param>
@@ -220,72 +170,7 @@ namespace Ixdara.Vault.AdapterLibrary.Channels
                 count = port_.Read(buffer.Bytes, 0, 1000);
                 if (count > 0)
                 {
-                    intermediateBuffer_.Append(buffer.SubArray(0, count));
-                    bool done = true;
-                    while (done)
-                    {
-                        if (intermediateBuffer_.Count > 0)
-                        {
-                            switch (intermediateBuffer_[0])
-                            {
-                                case ACK:
-                                    {
-                                        controlBytes_.Enqueue(ACK);
-                                        intermediateBuffer_ = intermediateBuffer_.SubArray(1, intermediateBuffer_.Count - 1);
-                                    }
-                                    break;
-                                case NAK:
-                                    {
-                                        controlBytes_.Enqueue(NAK);
-                                        intermediateBuffer_ = intermediateBuffer_.SubArray(1, intermediateBuffer_.Count - 1);
-                                    }
-                                    break;
-                                case STX:
-                                    {
-                                        int index = 0;
-                                        while (index < intermediateBuffer_.Count
-                                            && intermediateBuffer_[index] != ETX)
-                                        {
-                                            ++index;
-                                        }
-                                        if (index + 1 < intermediateBuffer_.Count)
-                                        {
-                                            string msg = StringEncoder.Decode(intermediateBuffer_.SubArray(1, index - 1), Encoding.UTF8);
-                                            byte crc = CalcLRC(intermediateBuffer_, 1, index - 1);
-
-                                            if (crc == intermediateBuffer_[index + 1])
-                                            {
-                                                port_.Write(new byte[] { ACK }, 0, 1);
-                                                messages_.Enqueue(msg);
-                                            }
-                                            else
-                                            {
-                                                logger_.LogError("LRC failure for message {0}", msg);
-                                                port_.Write(new byte[] { NAK }, 0, 1);
-                                            }
-
-                                            intermediateBuffer_ =
-                                                intermediateBuffer_.SubArray(index + 2, intermediateBuffer_.Count - (index + 2));
-                                        }
-                                        else
-                                            done = false;
-                                    }
-                                    break;
-
-                                default:
-                                    {
-                                        logger_.LogError("Unexpected message start '{0}', clearing buffer", intermediateBuffer_.Count < 16 ? intermediateBuffer_ : intermediateBuffer_.SubArray(0, 16));
-                                        intermediateBuffer_ = new ByteArray();
-                                        error_ = true;
-                                        port_.DiscardInBuffer();
-                                        done = false;
-                                    }
-                                    break;
-                            }
-                        }
-                        else
-                            done = false;
-                    }
+                    OnReceiveData(buffer.SubArray(0, count));
                 }
             }
             catch (IOException e)
@@ -299,6 +184,80 @@ namespace Ixdara.Vault.AdapterLibrary.Channels
             }
         }
 
+        /// <summary>
+        /// Splits received bytes into ACK/NAK control bytes and STX..ETX,LRC messages; a message
+        /// is answered with ACK (LRC good, queued) or NAK (dropped).
+        /// </summary>
+        private void OnReceiveData(ByteArray data)
+        {
+            intermediateBuffer_.Append(data);
+            bool done = true;
+            while (done)
+            {
+                if (intermediateBuffer_.Count > 0)
+                {
+                    switch (intermediateBuffer_[0])
+                    {
+                        case ACK:
+                            {
+                                controlBytes_.Enqueue(ACK);
+                                intermediateBuffer_ = intermediateBuffer_.SubArray(1, intermediateBuffer_.Count - 1);
+                            }
+                            break;
+                        case NAK:
+                            {
+                                controlBytes_.Enqueue(NAK);
+                                intermediateBuffer_ = intermediateBuffer_.SubArray(1, intermediateBuffer_.Count - 1);
+                            }
+                            break;
+                        case STX:
+                            {
+                                int index = 0;
+                                while (index < intermediateBuffer_.Count
+                                    && intermediateBuffer_[index] != ETX)
+                                {
+                                    ++index;
+                                }
+                                if (index + 1 < intermediateBuffer_.Count)
+                                {
+                                    string msg = StringEncoder.Decode(intermediateBuffer_.SubArray(1, index - 1), Encoding.UTF8);
+                                    byte crc = CalcLRC(intermediateBuffer_, 1, index - 1);
+
+                                    if (crc == intermediateBuffer_[index + 1])
+                                    {
+                                        port_.Write(new byte[] { ACK }, 0, 1);
+                                        messages_.Enqueue(msg);
+                                    }
+                                    else
+                                    {
+                                        logger_.LogError("LRC failure for message {0}", msg);
+                                        port_.Write(new byte[] { NAK }, 0, 1);
+                                    }
+
+                                    intermediateBuffer_ =
+                                        intermediateBuffer_.SubArray(index + 2, intermediateBuffer_.Count - (index + 2));
+                                }
+                                else
+                                    done = false;
+                            }
+                            break;
+
+                        default:
+                            {
+                                logger_.LogError("Unexpected message start '{0}', clearing buffer", intermediateBuffer_.Count < 16 ? intermediateBuffer_ : intermediateBuffer_.SubArray(0, 16));
+                                intermediateBuffer_ = new ByteArray();
+                                error_ = true;
+                                port_.DiscardInBuffer();
+                                done = false;
+                            }
+                            break;
+                    }
+                }
+                else
+                    done = false;
+            }
+        }
+
         private byte CalcLRC(ByteArray buffer, int index, int size)
         {
             byte crc = ETX;
@@ -309,7 +268,7 @@ namespace Ixdara.Vault.AdapterLibrary.Channels
             return crc;
         }
 
-		private bool ResponseHandler(string response)
+		private bool SendXML(string response)
 		{
 			return SendMessage(response);
 		}
