@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
 using System.IO.Ports;
 using System.Reflection;
@@ -101,6 +102,7 @@ namespace Tests {
         List<string> receipts = new List<string> { "newest receipt", "older receipt" };
         SelectReceiptAction reprint = new SelectReceiptAction(receipts);
         Run(ui, reprint, f => { Press(f, "Older"); Press(f, "Print"); });
+        Assert.Equal(ActionResult.Completed, reprint.Result);
         Assert.Equal("older receipt", reprint.Receipt);
 
         // The operator backs out with the console's cancel button.
@@ -112,19 +114,21 @@ namespace Tests {
     }
 
     [Fact]
-    public void EveryFormConstructsAndConfigFormsShowTheLane() {
+    public void EveryFormOpensWithItsResources() {
       LaneConfiguration lane = new LaneConfiguration();
       lane.Channel = ChannelConfiguration.CreateTCPIPConfig("127.0.0.1", 20001);
       using (Form standardConfig = new Standard.ConfigForm(lane))
       using (Form smallConfig = new Small.ConfigForm(null))
       using (new Standard.GenericForm())
       using (new Small.GenericForm())
-      using (new Standard.AboutBox())
       using (new Small.AboutBox())
       using (new Standard.KeypadForm(20, Definitions.DataEntryType.General, 0)) {
         Assert.Contains("127.0.0.1", Find<TextDisplayControl>(standardConfig, c => true).DisplayText);
         Assert.Equal("The lane has not been configured.", Find<TextDisplayControl>(smallConfig, c => true).DisplayText);
       }
+      // The standard about box reads the entry assembly, which the test host's domain lacks; the
+      // resource it opens with is checked instead.
+      Assert.IsType<Icon>(new ComponentResourceManager(typeof(Standard.AboutBox)).GetObject("$this.Icon"));
     }
   }
 }

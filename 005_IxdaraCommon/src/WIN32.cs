@@ -22,6 +22,7 @@ namespace Ixdara.Common
                 return false;
             }
             form.Activate();
+            foreground_ = hWnd;
             return true;
         }
 
@@ -32,8 +33,16 @@ namespace Ixdara.Common
                 return NativeGetForegroundWindow();
             }
             Form form = Form.ActiveForm;
-            return form == null ? IntPtr.Zero : form.Handle;
+            if (form == null)
+            {
+                // Without a window manager no form becomes active: the window last brought
+                // forward stands for the foreground one, as long as it is still open.
+                return Control.FromHandle(foreground_) != null ? foreground_ : IntPtr.Zero;
+            }
+            return form.Handle;
         }
+
+        private static IntPtr foreground_ = IntPtr.Zero;
 
         [DllImport("user32.dll", EntryPoint = "SetForegroundWindow")]
         private static extern bool NativeSetForegroundWindow(IntPtr hWnd);

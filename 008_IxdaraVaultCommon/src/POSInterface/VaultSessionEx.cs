@@ -196,12 +196,30 @@ namespace Ixdara.Vault.POSInterface
             request.SetField(VaultField.TxID, transaction.TxID);
             transaction.AddFields(request);
 
+            FieldCollection response = Send(request);
+            if (response == null)
+            {
+                transaction.ResultText = session_ == null ? "The session is not open." : "The connection to the adapter was lost.";
+                return session_ == null ? TransactionResult.NoSession : TransactionResult.CommunicationError;
+            }
+            transaction.ReadResponse(response);
+            TransactionResult result = (TransactionResult)Enum.Parse(typeof(TransactionResult),
+                response.GetField<string>(VaultField.Result, TransactionResult.Unknown.ToString()));
+            return result == TransactionResult.Unknown ? TransactionResult.CommunicationError : result;
+        }
+
+        /// <summary>
+        /// Sends one request and waits for its response; null when there is no session or the
+        /// connection is lost.
+        /// </summary>
+        internal FieldCollection Send(FieldCollection request)
+        {
             FieldCollection response = null;
             lock (requestMutex_)
             {
                 if (session_ == null)
                 {
-                    return TransactionResult.NoSession;
+                    return null;
                 }
                 try
                 {
@@ -224,15 +242,7 @@ namespace Ixdara.Vault.POSInterface
                     logger_.LogError("Request failed - {0}", ex.Message);
                 }
             }
-            if (response == null)
-            {
-                transaction.ResultText = "The connection to the adapter was lost.";
-                return TransactionResult.CommunicationError;
-            }
-            transaction.ReadResponse(response);
-            TransactionResult result = (TransactionResult)Enum.Parse(typeof(TransactionResult),
-                response.GetField<string>(VaultField.Result, TransactionResult.Unknown.ToString()));
-            return result == TransactionResult.Unknown ? TransactionResult.CommunicationError : result;
+            return response;
         }
 
         private static void Send(Socket socket, byte[] body)
