@@ -12,6 +12,7 @@ using WelraRix.Eftpos.WindcaveHIT;
 using WelraRix.Eftpos.WindcaveHIT.Models;
 using WindcaveHost;
 using Xunit;
+using static Tests.Till;
 
 namespace Tests {
   /// <summary>Two stand-in Windcave HIT hosts on free loopback ports: one that completes a
@@ -40,13 +41,28 @@ namespace Tests {
     }
   }
 
-  public class WindcaveTests : IClassFixture<WindcaveHostFixture> {
+  /// <summary>The jobs show modal forms on the test's thread with a process-wide Windows Forms
+  /// setting turned off (see DoTransaction), so they run apart from other tests.</summary>
+  [CollectionDefinition("Windcave", DisableParallelization = true)]
+  public class WindcaveCollection {
+  }
+
+  [Collection("Windcave")]
+  public class WindcaveTests : IClassFixture<WindcaveHostFixture>, IDisposable {
     private readonly WindcaveHostFixture hosts_;
     private readonly string folder_ = Path.Combine(Path.GetTempPath(), "WindcaveTests-" + Guid.NewGuid().ToString("N"));
 
     public WindcaveTests(WindcaveHostFixture hosts) {
       hosts_ = hosts;
       Directory.CreateDirectory(folder_);
+    }
+
+    public void Dispose() {
+      WindowsFormsSynchronizationContext.AutoInstall = true;
+      try {
+        Directory.Delete(folder_, true);
+      } catch (IOException) {
+      }
     }
 
     private WindcaveHITController Controller(HitHost host, string station, string key = "till1-key") {
@@ -63,36 +79,6 @@ namespace Tests {
 
     private string Receipts => File.ReadAllText(Path.Combine(folder_, "Receipts.txt"));
 
-    /// <summary>The person at the till: waits for a shown form and acts on it on its UI thread;
-    /// act returns true once it has acted.</summary>
-    private static Task User(Func<Form, bool> isForm, Func<Form, bool> act) {
-      return Task.Run(() => {
-        var watch = Stopwatch.StartNew();
-        while (watch.Elapsed < TimeSpan.FromSeconds(20)) {
-          Form form = null;
-          try {
-            form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.IsHandleCreated && f.Visible && isForm(f));
-          } catch (InvalidOperationException) {
-          }
-          if (form != null && (bool)form.Invoke(new Func<bool>(() => act(form)))) {
-            return;
-          }
-          Thread.Sleep(50);
-        }
-        throw new TimeoutException("no form to act on");
-      });
-    }
-
-    private static bool Click(Form form, Func<Button, bool> which) {
-      Button button = Buttons(form).FirstOrDefault(b => b.Visible && b.Enabled && which(b));
-      button?.PerformClick();
-      return button != null;
-    }
-
-    private static Button[] Buttons(Control control) {
-      return control.Controls.OfType<Button>().Concat(control.Controls.Cast<Control>().SelectMany(Buttons)).ToArray();
-    }
-
     private static Task CloseErrorMessageBox() {
       return User(f => !(f is HostForm) && f.Text == "EFTPOS error", f => {
         f.Close();
@@ -105,7 +91,7 @@ namespace Tests {
       var controller = Controller(hosts_.Fast, "S-INIT", key: "");
       Task user = CloseErrorMessageBox();
       var action = Action(EftposAction.eAction.Initialise);
-      controller.DoTransaction(action);
+      DoTransaction(controller, action);
       user.Wait();
       Assert.Equal(EftposAction.eStatus.Failed, action.EftposStatus);
       Assert.Contains("The key for the Windcave HIT api has not been specified.", action.Message);
@@ -116,7 +102,7 @@ namespace Tests {
     public void PurchaseCash_IsApprovedWithoutCashOut() {
       var controller = Controller(hosts_.Fast, "S-PURCHASE");
       var action = Action(EftposAction.eAction.PurchaseCash, 12.50m);
-      controller.DoTransaction(action);
+      DoTransaction(controller, action);
       Assert.Equal(EftposAction.eStatus.OK, action.EftposStatus);
       Assert.Equal("VISA", action.CardType);
       Assert.StartsWith("TxnRef:" + action.IbisTxnRef + "|", action.ProviderTxnRef);
@@ -128,7 +114,7 @@ namespace Tests {
     public void CashOut_SendsOnlyTheCash() {
       var controller = Controller(hosts_.Fast, "S-CASHOUT");
       var action = Action(EftposAction.eAction.CashOut, 0, 20m);
-      controller.DoTransaction(action);
+      DoTransaction(controller, action);
       Assert.Equal(EftposAction.eStatus.OK, action.EftposStatus);
       Assert.Matches(@"CASH\s+NZD 20\.00", Receipts);
       Assert.Contains("<Amount>.00</Amount>", File.ReadAllText(controller.LogFileName));
@@ -138,7 +124,7 @@ namespace Tests {
     public void Refund_SendsThePositiveAmount() {
       var controller = Controller(hosts_.Fast, "S-REFUND");
       var action = Action(EftposAction.eAction.Refund, -15m);
-      controller.DoTransaction(action);
+      DoTransaction(controller, action);
       Assert.Equal(EftposAction.eStatus.OK, action.EftposStatus);
       Assert.Contains("REFUND", Receipts);
       Assert.Matches(@"TOTAL\s+NZD 15\.00", Receipts);
@@ -160,7 +146,7 @@ namespace Tests {
           host.Start();
           return Click(f, b => b.Name == "retryButton");
         })).Unwrap();
-      controller.DoTransaction(action);
+      DoTransaction(controller, action);
       user.Wait();
       Assert.Equal(EftposAction.eStatus.OK, action.EftposStatus);
       Assert.Equal("VISA", action.CardType);
@@ -171,10 +157,10 @@ namespace Tests {
     public void ReprintLastReceipt_PrintsTheChosenCopy() {
       var controller = Controller(hosts_.Fast, "S-REPRINT");
       var purchase = Action(EftposAction.eAction.PurchaseCash, 9.90m);
-      controller.DoTransaction(purchase);
+      DoTransaction(controller, purchase);
       Task user = User(f => f is WelraRix.Eftpos.WindcaveHIT.UI.ReprintReceiptForm, f => Click(f, b => b.Name == "merchantCopyButton"));
       var reprint = Action(EftposAction.eAction.ReprintLastReceipt);
-      controller.DoTransaction(reprint);
+      DoTransaction(controller, reprint);
       user.Wait();
       Assert.Equal(EftposAction.eStatus.OK, reprint.EftposStatus);
       Assert.Equal(purchase.IbisTxnRef, reprint.IbisTxnRef);
@@ -192,7 +178,7 @@ namespace Tests {
           return Click(f, b => b.Name == "cancelButton");
         })).Unwrap();
       var action = Action(EftposAction.eAction.PurchaseCash, 42m);
-      controller.DoTransaction(action);
+      DoTransaction(controller, action);
       user.Wait();
       Assert.Equal(EftposAction.eStatus.Failed, action.EftposStatus);
       Assert.False(action.InTransaction);
@@ -203,12 +189,12 @@ namespace Tests {
     public void Logon_IsOkAndUnsupportedActionsAreSkipped() {
       var controller = Controller(hosts_.Fast, "S-LOGON");
       var logon = Action(EftposAction.eAction.Logon);
-      controller.DoTransaction(logon);
+      DoTransaction(controller, logon);
       Assert.Equal(EftposAction.eStatus.OK, logon.EftposStatus);
       Assert.True(controller.HasLoggedOn);
       foreach (var what in new[] { EftposAction.eAction.Logoff, EftposAction.eAction.ManualEntry, EftposAction.eAction.Preauth, EftposAction.eAction.PurchaseWithoutCash, EftposAction.eAction.VisaGiftcard }) {
         var action = Action(what);
-        controller.DoTransaction(action);
+        DoTransaction(controller, action);
         Assert.Equal(EftposAction.eStatus.OK, action.EftposStatus);
         Assert.Contains("Skipped " + what + " - not supported by Windcave HIT", File.ReadAllText(controller.LogFileName));
       }
@@ -219,7 +205,7 @@ namespace Tests {
       var controller = Controller(hosts_.Fast, "S-REVERSE");
       Task user = CloseErrorMessageBox();
       var action = Action(EftposAction.eAction.ReversePurchaseCash, 10m);
-      controller.DoTransaction(action);
+      DoTransaction(controller, action);
       user.Wait();
       Assert.Equal(EftposAction.eStatus.Failed, action.EftposStatus);
       Assert.Equal("This function is not available for Windcave HIT", action.Message);
@@ -234,7 +220,7 @@ namespace Tests {
         return Click(f, b => b.Name == "cancelButton");
       });
       var action = Action(EftposAction.eAction.PurchaseCash, 5m);
-      controller.DoTransaction(action);
+      DoTransaction(controller, action);
       user.Wait();
       Assert.Equal(EftposAction.eStatus.Failed, action.EftposStatus);
       Assert.Equal("The transaction FAILED.An unexpected error was received from Windcave :Authentication error", feedback);

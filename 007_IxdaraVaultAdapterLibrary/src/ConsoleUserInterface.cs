@@ -52,7 +52,8 @@ namespace Ixdara.Vault.AdapterLibrary
 
                     // A pure 'Close()' on the form doesn't seem to actually cause the
                     // thread to exit - only ExitThread() works reliably.
-                    appContext_.ExitThread();
+                    // Under Mono the message loop ends only when ExitThread runs on its own thread.
+                    console_.BeginInvoke(new MethodInvoker(appContext_.ExitThread));
 
                     if (!uiThread_.Join(TimeSpan.FromSeconds(1)))
                     {

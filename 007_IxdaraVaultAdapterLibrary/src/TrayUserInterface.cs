@@ -29,6 +29,12 @@ namespace Ixdara.Vault.AdapterLibrary
 					);
 				uiThread_.Name = "Tray UI Thread";
 				uiThread_.Start(session);
+				// Mono's text layout is not safe on two UI threads at once, so the icon is made before
+				// the caller goes on to show a dialog.
+				while (created_ == false)
+				{
+					Thread.Sleep(TimeSpan.FromMilliseconds(100));
+				}
 			}
 			catch
 			{
@@ -96,7 +102,8 @@ namespace Ixdara.Vault.AdapterLibrary
 				{
 					// If we're here - the icon is operational
 					// and we should be able to pop a notification.
-				    trayIcon_.ShowBalloonTip(timeout, message, icon);
+					// Mono shows a balloon only when it is asked on the icon's own thread.
+					uiInvoker_.BeginInvoke(new MethodInvoker(() => trayIcon_.ShowBalloonTip(timeout, message, icon)));
 				}
 			}
 			catch (Exception e)
@@ -125,6 +132,9 @@ namespace Ixdara.Vault.AdapterLibrary
 				{
 					using (TrayNotifyIcon icon = trayIcon_ = new TrayNotifyIcon((ISessionController)arg))
 					{
+						// Calls from other threads reach this thread through this control's handle.
+						uiInvoker_ = new Control();
+						uiInvoker_.CreateControl();
 						created_ = true;
 
 						// Runs the message loop on this thread until ExitThread is called on
@@ -152,6 +162,8 @@ namespace Ixdara.Vault.AdapterLibrary
 		private TrayNotifyIcon trayIcon_;
 
 		private ApplicationContext appContext_;
+
+		private Control uiInvoker_;
 
 		private Boolean created_ = false;
 

@@ -384,6 +384,7 @@ namespace Ixdara.Vault.AdapterLibrary
 
                     try
                     {
+                        result = AdapterInitResult.OK;
                         if (force)
                         {
                             ui.ExecuteAction(new AcknowledgementAction("The session could not be re-configured because the POS Application is managing the configuration."));
@@ -397,7 +398,6 @@ namespace Ixdara.Vault.AdapterLibrary
                                 result = AdapterInitResult.RestartRequired;
                             }
                         }
-                        result = AdapterInitResult.OK;
                     }
                     catch (Exception e)
                     {
@@ -410,6 +410,7 @@ namespace Ixdara.Vault.AdapterLibrary
                     logger_.LogDebug("Using static configuration");
                     try
                     {
+                        result = AdapterInitResult.OK;
                         if (force)
                         {
                             ui.ExecuteAction(new AcknowledgementAction("The session could not be re-configured because a static configuration has been set up."));
@@ -423,7 +424,6 @@ namespace Ixdara.Vault.AdapterLibrary
                                 result = AdapterInitResult.RestartRequired;
                             }
                         }
-                        result = AdapterInitResult.OK;
                     }
                     catch (Exception e)
                     {

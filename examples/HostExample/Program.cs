@@ -14,7 +14,7 @@ using WelraRix.Eftpos.WindcaveHIT;
 
 namespace HostExample {
   static partial class Program {
-    static partial void CreateVault(SettingsObj settings, ref EftposControllerBase controller);
+    static partial void CreateVault(SettingsObj settings, string action, ref EftposControllerBase controller);
 
     [STAThread]
     static int Main(string[] args) {
@@ -37,7 +37,7 @@ namespace HostExample {
 
       EftposControllerBase controller = null;
       if (args[0] == "vault") {
-        CreateVault(settings, ref controller);
+        CreateVault(settings, args[1], ref controller);
       } else if (args[0] == "windcave") {
         controller = new WindcaveHITController(settings, option("url", "http://127.0.0.1:18080/"), "EXPOS", 60);
       }
@@ -65,6 +65,11 @@ namespace HostExample {
             SaleID = (int)DateTime.Now.TimeOfDay.TotalSeconds
           };
           controller.DoTransaction(action);
+        }
+        if (action.InTransaction && action.EftposStatus != EftposAction.eStatus.Unknown) {
+          // The host records the sale with its outcome, then commits.
+          controller.CommitTransaction();
+          action.InTransaction = false;
         }
       }
 

@@ -1,6 +1,7 @@
 // A stand-in for the PIN pad terminal device: its link to the adapter's device channel
-// (127.0.0.1:<PWLPOSTCPPORT>), over which the terminal sends DeviceRequests (cashier display,
-// printer, journal, card events, menu input, file blocks) and waits for each DeviceResponse.
+// (127.0.0.1:<PWLPOSTCPPORT>, or in serial mode the serial line itself), over which the terminal
+// sends DeviceRequests (cashier display, printer, journal, card events, menu input, file blocks)
+// and waits for each DeviceResponse.
 using System;
 using System.IO;
 using System.Net;
@@ -15,6 +16,7 @@ namespace TerminalStub {
     private readonly TcpClient client_;
     private readonly NetworkStream stream_;
     private readonly Action<string, string> log_;
+    private readonly SerialLine line_;
 
     /// <summary>
     /// Connects to the adapter's device port; throws SocketException when nothing listens there.
@@ -28,6 +30,17 @@ namespace TerminalStub {
       client_ = new TcpClient();
       client_.Connect(IPAddress.Loopback, port);
       stream_ = client_.GetStream();
+    }
+
+    /// <summary>
+    /// Device requests over the serial line, which the adapter serves while it waits for the
+    /// response to the terminal request being served.
+    /// </summary>
+    public DeviceChannel(SerialLine line, string workstationID, string requestID, Action<string, string> log) {
+      WorkstationID = workstationID;
+      RequestID = requestID;
+      log_ = log;
+      line_ = line;
     }
 
     public string WorkstationID { get; private set; }
@@ -57,11 +70,26 @@ namespace TerminalStub {
     public IFSFDeviceResponse Send(IFSFDeviceRequest request, TimeSpan timeout) {
       try {
         log_("device ->", request.ToString());
-        Framing.Write(stream_, request.GetXmlString());
+        if (line_ != null) {
+          if (!line_.Send(request.GetXmlString())) {
+            log_("device", "the adapter did not acknowledge sequence " + request.SequenceID);
+            return null;
+          }
+        } else {
+          Framing.Write(stream_, request.GetXmlString());
+        }
         DateTime deadline = DateTime.UtcNow + timeout;
         while (DateTime.UtcNow < deadline) {
-          stream_.ReadTimeout = (int)Math.Max(1, (deadline - DateTime.UtcNow).TotalMilliseconds);
-          string text = Framing.Read(stream_);
+          string text;
+          if (line_ != null) {
+            text = line_.ReadDeviceResponse(deadline - DateTime.UtcNow);
+            if (text == null) {
+              continue;
+            }
+          } else {
+            stream_.ReadTimeout = (int)Math.Max(1, (deadline - DateTime.UtcNow).TotalMilliseconds);
+            text = Framing.Read(stream_);
+          }
           if (text == null) {
             log_("device", "the adapter closed the device channel");
             return null;
@@ -86,8 +114,10 @@ namespace TerminalStub {
     }
 
     public void Dispose() {
-      stream_.Dispose();
-      client_.Close();
+      if (client_ != null) {
+        stream_.Dispose();
+        client_.Close();
+      }
     }
   }
 }

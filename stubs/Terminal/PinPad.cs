@@ -4,7 +4,8 @@
 // classes. For the work that the real device shows or prints it connects back to the adapter's
 // device channel (the PWLPOSTCPPORT given in SetConfig). It holds one test card and approves
 // what it is asked (or declines it when started so), keeping STANs, totals and the last card
-// service response in memory.
+// service response in memory. In serial mode (SerialLinePath set) it serves the adapter on its end
+// of a serial line instead, and its device requests go over that same line.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -55,6 +56,7 @@ namespace TerminalStub {
 
     private Thread acceptThread_;
     private volatile bool stopping_;
+    private SerialLine line_;
 
     /// <summary>
     /// decline makes every financial request fail; updateFile (null for none) is offered as the
@@ -74,7 +76,19 @@ namespace TerminalStub {
       get { return ((IPEndPoint)listener_.LocalEndpoint).Port; }
     }
 
+    /// <summary>
+    /// The terminal's end of a serial line (a device path); when set before Start, the terminal
+    /// serves that line (8N1, 9600 baud) rather than listening on its TCP port.
+    /// </summary>
+    public string SerialLinePath { get; set; }
+
     public void Start() {
+      if (SerialLinePath != null) {
+        line_ = new SerialLine(SerialLinePath, 9600, ServeLine, WriteLog);
+        WriteLog("terminal", string.Format("serving the serial line {0}{1}{2}", SerialLinePath, decline_ ? ", declining" : "",
+          updateFile_ != null ? ", update file " + updateFile_ : ""));
+        return;
+      }
       listener_.Start();
       acceptThread_ = new Thread(AcceptConnections) { IsBackground = true, Name = "PIN pad listener" };
       acceptThread_.Start();
@@ -85,6 +99,9 @@ namespace TerminalStub {
     public void Dispose() {
       stopping_ = true;
       listener_.Stop();
+      if (line_ != null) {
+        line_.Dispose();
+      }
     }
 
     #region Connections
@@ -152,6 +169,27 @@ namespace TerminalStub {
         foreach (Thread worker in workers) {
           worker.Join();
         }
+      }
+    }
+
+    /// <summary>
+    /// Serves one request frame of the serial line (each on its own thread, so an abort gets
+    /// through while a payment waits) and answers it with a frame.
+    /// </summary>
+    private void ServeLine(string message) {
+      IFSFRequest request;
+      try {
+        request = IFSFMessage.Parse<IFSFRequest>(message);
+      } catch (Exception e) {
+        WriteLog("pos <-", "unreadable message (" + e.Message + "): " + message);
+        return;
+      }
+      WriteLog("pos <-", request.ToString());
+      IFSFResponse response = (request is IFSFCardServiceAbortRequest) ? HandleAbort((IFSFCardServiceAbortRequest)request) : Handle(request);
+      if (line_.Send(response.GetXmlString())) {
+        WriteLog("pos ->", Describe(response));
+      } else {
+        WriteLog("pos", "the adapter did not acknowledge " + response);
       }
     }
 
@@ -279,10 +317,14 @@ namespace TerminalStub {
     /// <summary>
     /// Connects to the device channel of the request's workstation. When that fails the logon
     /// is dropped and LoggedOut returned, so the adapter logs on again and gives its current
-    /// port; a port that fails twice running gives DeviceUnavailable instead.
+    /// port; a port that fails twice running gives DeviceUnavailable instead. In serial mode the
+    /// device requests go over the serial line.
     /// </summary>
     private DeviceChannel OpenDevice(IFSFRequest request, out IFSFResponse failure) {
       failure = null;
+      if (line_ != null) {
+        return new DeviceChannel(line_, request.WorkstationID, request.RequestID, WriteLog);
+      }
       int port;
       lock (mutex_) {
         logons_.TryGetValue(request.WorkstationID, out port);

@@ -1,6 +1,6 @@
-// A stand-in for the PIN pad terminal device: the program that runs PinPad on 127.0.0.1 until it
-// is stopped (Ctrl+C or kill).
-//   mono Ixdara.Terminal.Stub.exe [--port N] [--decline] [--update FILE] [--delay SECONDS]
+// A stand-in for the PIN pad terminal device: the program that runs PinPad on 127.0.0.1 (or on
+// its end of a serial line) until it is stopped (Ctrl+C or kill).
+//   mono Ixdara.Terminal.Stub.exe [--port N | --serial DEVICE] [--decline] [--update FILE] [--delay SECONDS]
 using System;
 using System.Globalization;
 using System.IO;
@@ -8,13 +8,14 @@ using System.Threading;
 
 namespace TerminalStub {
   public static class Program {
-    private const string Usage = "usage: Ixdara.Terminal.Stub [--port N] [--decline] [--update FILE] [--delay SECONDS]";
+    private const string Usage = "usage: Ixdara.Terminal.Stub [--port N | --serial DEVICE] [--decline] [--update FILE] [--delay SECONDS]";
 
     public static int Main(string[] args) {
       int port = PinPad.DefaultPort;
       bool decline = false;
       string updateFile = null;
       double delay = 0;
+      string serial = null;
       for (int i = 0; i < args.Length; i++) {
         bool hasValue = i + 1 < args.Length;
         switch (args[i]) {
@@ -23,6 +24,13 @@ namespace TerminalStub {
               Console.Error.WriteLine(Usage);
               return 2;
             }
+            break;
+          case "--serial":
+            if (!hasValue) {
+              Console.Error.WriteLine(Usage);
+              return 2;
+            }
+            serial = args[++i];
             break;
           case "--decline":
             decline = true;
@@ -55,6 +63,7 @@ namespace TerminalStub {
       Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
       using (var pinPad = new PinPad(port, decline, updateFile, TimeSpan.FromSeconds(delay))) {
         pinPad.Log = Console.Out;
+        pinPad.SerialLinePath = serial;
         pinPad.Start();
         stop.WaitOne();
       }

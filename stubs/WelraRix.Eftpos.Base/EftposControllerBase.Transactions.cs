@@ -23,6 +23,20 @@ namespace WelraRix.Eftpos.Base {
     }
 
     /// <summary>
+    /// The host's commit: once it has recorded the sale with the action's outcome, the saved
+    /// action is no longer in transaction, so a later start has nothing to recover.
+    /// </summary>
+    public void CommitTransaction() {
+      lock (fileLock_) {
+        EftposAction saved = Read(LastTransactionFile);
+        if (saved != null && saved.InTransaction && saved.IsFinal) {
+          saved.InTransaction = false;
+          Write(LastTransactionFile, saved);
+        }
+      }
+    }
+
+    /// <summary>
     /// Loads the saved action into the current one and returns it. With nothing saved the
     /// current action stays as it is.
     /// </summary>

@@ -54,7 +54,11 @@ namespace Ixdara.Vault.AdapterLibrary.AdapterPrinter
             {
                 printImage_ = printImage;
 
-                PrinterSettings.PrinterName = config.PrinterName;
+                // No name keeps the default printer (Mono takes a null name as an invalid "").
+                if (config.PrinterName != null)
+                {
+                    PrinterSettings.PrinterName = config.PrinterName;
+                }
                 // Config margins are multiplied by 4 into the hundredths of an inch that
                 // PageSettings uses; a configured 5 gives 20, i.e. 0.2 inch.
                 DefaultPageSettings.Margins.Left = config.LeftMargin * 4;

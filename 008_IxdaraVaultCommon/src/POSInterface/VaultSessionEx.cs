@@ -191,6 +191,12 @@ namespace Ixdara.Vault.POSInterface
 
         private TransactionResult Execute(VaultTransaction transaction)
         {
+            // An adapter that ended on its own (after installing a software update, or the tray's
+            // Reset) is started again, at the newest installed version.
+            if (adapter_ != null && adapter_.HasExited)
+            {
+                ResetSession();
+            }
             FieldCollection request = new FieldCollection();
             request.SetField(VaultField.TxType, transaction.GetType().Name);
             request.SetField(VaultField.TxID, transaction.TxID);
