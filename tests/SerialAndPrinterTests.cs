@@ -165,14 +165,18 @@ namespace Tests {
     [Fact]
     public void ReceiptPrintsOnTheSerialPrinter() {
       Assert.Equal(TransactionResult.Success, lane_.Purchase(34.56m));
-      string printed = Encoding.ASCII.GetString(File.ReadAllBytes(lane_.Output));
+      string printed = "";
+      for (int i = 0; i < 50 && !printed.EndsWith("\x1d\x56\x00"); i++) {
+        Thread.Sleep(100);
+        printed = Encoding.ASCII.GetString(File.ReadAllBytes(lane_.Output));
+      }
       int receipt = printed.IndexOf("34.56");
       Assert.True(receipt > 0, printed);
       Assert.True(printed.LastIndexOf("\x1b\x40", receipt) >= 0);
       Assert.True(printed.IndexOf("\x1b\x64\x04\x1d\x56\x00", receipt) > receipt);
     }
 
-    // With the printer not ready the adapter refuses the payment before it reaches the terminal.
+    // With the printer's cover open the adapter refuses the payment.
     [Fact]
     public void PrinterWithCoverOpenStopsThePurchase() {
       lane_.Printer.CoverOpen = true;
