@@ -64,16 +64,13 @@ namespace Tests {
       throw new TimeoutException("no " + typeof(T).Name + " was shown");
     }
 
-    private static T Find<T>(Control root) where T : Control {
-      foreach (Control c in root.Controls) {
-        T found = c as T ?? Find<T>(c);
-        if (found != null) return found;
-      }
-      return null;
-    }
-
     private static void Press(Control form, string text) {
       Find<GlassButton>(form, b => b.Text == text && b.Visible).PerformClick();
+    }
+
+    // Types the text into the entry dialog and presses Done.
+    private static Action<Control> Enter(string text) {
+      return f => { Find<TextBox>(f, t => true).Text = text; Press(f, "Done"); };
     }
 
     private static T Find<T>(Control root, Func<T, bool> match) where T : Control {
@@ -235,7 +232,7 @@ namespace Tests {
       using (SessionController controller = new SessionController(lane.Arguments, false)) {
         Thread loop;
         using (Start(controller, lane, out loop)) {
-          string config = ReadAndClose<Ixdara.Vault.AdapterLibrary.UI.SmallForms.ConfigForm>(controller.DisplayConfig, f => Find<TextDisplayControl>(f).DisplayText);
+          string config = ReadAndClose<Ixdara.Vault.AdapterLibrary.UI.SmallForms.ConfigForm>(controller.DisplayConfig, f => Find<TextDisplayControl>(f, t => true).DisplayText);
           Assert.Contains("'127.0.0.1' (port 20001)", config);
           Assert.Contains("Window: Small", config);
           // The box shows the entry assembly's attributes: the adapter's in the adapter, none in
@@ -256,7 +253,7 @@ namespace Tests {
         AdapterInitResult result = AdapterInitResult.Error;
         Thread wizard = Run(() => result = VaultTerminalSession.Reconfigure(lane.Arguments));
         Answer<BooleanChoiceAction>(f => Press(f, "Yes"));
-        Answer<GeneralEntryAction>(f => { Find<TextBox>(f).Text = "127.0.0.1"; Press(f, "Done"); });
+        Answer<GeneralEntryAction>(Enter("127.0.0.1"));
         Answer<MenuAction>(f => Press(f, "Windows Printer"));
         Answer<MenuAction>(f => Press(f, "<Default>"));
         Answer<NumericEntryAction>(f => Press(f, "Done"));
@@ -305,8 +302,8 @@ namespace Tests {
 
     // A copy of the adapter that the terminal offers, with the given time.
     private static string UpdateFile(DateTime time) {
-      string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".exe");
-      File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, VaultSessionEx.AdapterFileName), file);
+      string file = Path.Combine(Path.GetTempPath(), "OperatorTests.Update.exe");
+      File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, VaultSessionEx.AdapterFileName), file, true);
       File.SetLastWriteTimeUtc(file, time);
       return file;
     }
@@ -433,10 +430,10 @@ namespace Tests {
     [Fact]
     public void ExecuteEntryActionsRunsItsFourEntryDialogs() {
       Thread console = Run(TestConsole.ExecuteEntryActions);
-      string numeric = Answer<NumericEntryAction>(f => { Find<TextBox>(f).Text = "4111111111111"; Press(f, "Done"); }).DataEntryText;
-      byte[] hex = Answer<HexadecimalEntryAction>(f => { Find<TextBox>(f).Text = "1b 40"; Press(f, "Done"); }).Binary.ToBytes();
-      string amount = Answer<DecimalEntryAction>(f => { Find<TextBox>(f).Text = "1234"; Press(f, "Done"); }).DataEntryText;
-      string text = Answer<GeneralEntryAction>(f => { Find<TextBox>(f).Text = "hello"; Press(f, "Done"); }).DataEntryText;
+      string numeric = Answer<NumericEntryAction>(Enter("4111111111111")).DataEntryText;
+      byte[] hex = Answer<HexadecimalEntryAction>(Enter("1b 40")).Binary.ToBytes();
+      string amount = Answer<DecimalEntryAction>(Enter("1234")).DataEntryText;
+      string text = Answer<GeneralEntryAction>(Enter("hello")).DataEntryText;
       Assert.True(console.Join(10000));
       Assert.Equal("4111111111111", numeric);
       Assert.Equal(new byte[] { 0x1B, 0x40 }, hex);
