@@ -65,6 +65,11 @@ namespace Ixdara.Vault.POSInterface
             {
                 LaneServices.WriteDynamicConfiguration(configuration, laneID_, posID_);
             }
+            else
+            {
+                // No configuration from the POS: the lane's own (static or wizard) one applies.
+                LaneServices.ClearDynamicConfiguration(laneID_, posID_);
+            }
             // CodeBase is where the library was loaded from, even when the runtime shadow-copies it.
             string adapter = Path.Combine(Path.GetDirectoryName(new Uri(typeof(VaultSessionEx).Assembly.CodeBase).LocalPath), AdapterFileName);
             LaneServices.InstallAdapter(laneID_, File.ReadAllBytes(adapter), File.GetLastWriteTimeUtc(adapter));
