@@ -1,11 +1,10 @@
 using System;
-using System.Collections.Generic;
 
 namespace GardaZo.POD.Streams
 {
   /// <summary>
-  /// A stack of streams layered over a base stream: I/O goes through the top one, and disposing
-  /// the stack disposes every layer, the base stream last.
+  /// The stack of streams over a connection: I/O goes through the top of the stack, and
+  /// disposing the stack disposes the stream beneath it.
   /// </summary>
   public class StreamStack: DisposableObject, IStream
   {
@@ -15,40 +14,21 @@ namespace GardaZo.POD.Streams
       {
         throw new ArgumentNullException("baseStream");
       }
-      layers_.Add(baseStream);
-    }
-
-    /// <summary>
-    /// Puts a layer on top of the stack.
-    /// </summary>
-    public void Push(IStream layer)
-    {
-      lock (LifetimeMutex)
-      {
-        ThrowOnDisposed();
-        layers_.Add(layer);
-      }
+      top_ = baseStream;
     }
 
     public IStream Top
     {
       get
       {
-        lock (LifetimeMutex)
-        {
-          ThrowOnDisposed();
-          return layers_[layers_.Count - 1];
-        }
+        ThrowOnDisposed();
+        return top_;
       }
     }
 
     protected override void OnDispose()
     {
-      for (int idx = layers_.Count - 1; idx >= 0; idx--)
-      {
-        layers_[idx].Dispose();
-      }
-      layers_.Clear();
+      top_.Dispose();
     }
 
     public int Write(ByteArray buffer, int index, int count, TimeSpan timeout) { return Top.Write(buffer, index, count, timeout); }
@@ -64,6 +44,6 @@ namespace GardaZo.POD.Streams
     public bool EndOfStream { get { return Top.EndOfStream; } }
     public System.IO.Stream GetFrameworkStream() { return new FrameworkStream(this); }
 
-    private List<IStream> layers_ = new List<IStream>();
+    private IStream top_;
   }
 }

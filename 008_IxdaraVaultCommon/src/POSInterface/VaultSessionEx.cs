@@ -289,7 +289,8 @@ namespace Ixdara.Vault.POSInterface
         private void ServePrints()
         {
             TcpListener listener = printListener_;
-            while (!closing_)
+            // A reset starts a new listener and thread: this one ends with its own listener.
+            while (!closing_ && listener == printListener_)
             {
                 try
                 {
@@ -315,7 +316,7 @@ namespace Ixdara.Vault.POSInterface
                 }
                 catch (Exception ex)
                 {
-                    if (!closing_)
+                    if (!closing_ && listener == printListener_)
                     {
                         logger_.LogWarning("Print channel - {0}", ex.Message);
                     }
