@@ -4,6 +4,7 @@ using System.Net;
 using System.Text;
 using GardaZo.POD;
 using GardaZo.POD.Encoders;
+using GardaZo.POD.Logging;
 using GardaZo.POD.Net.TCP;
 using GardaZo.POD.Streams;
 using Xunit;
@@ -106,6 +107,35 @@ namespace Tests {
           Assert.True(client.Disposed);
           Assert.Throws<ObjectDisposedException>(() => stack.Top);
         }
+      }
+    }
+
+    // A log stream drops an appender that throws; the appender after it and the next event still
+    // get through.
+    [Fact]
+    public void FailingAppenderIsDroppedAndTheOthersGoOn() {
+      LogStream stream = new LogStream("appenders");
+      Appender failing = new Appender { Fails = true }, working = new Appender();
+      stream.RegisterAppender(failing);
+      stream.RegisterAppender(working);
+      stream.Append(new LogEvent(ThreadInfo.CurrentThread, null, LogLevel.Info, "test", "first"));
+      stream.Append(new LogEvent(ThreadInfo.CurrentThread, null, LogLevel.Info, "test", "second"));
+      Assert.Equal(1, failing.Count);
+      Assert.Equal(2, working.Count);
+    }
+
+    private class Appender : IEventAppender {
+      public bool Fails;
+      public int Count;
+
+      public void Append(LogEvent theEvent) {
+        Count++;
+        if (Fails) {
+          throw new InvalidOperationException("appender stopped");
+        }
+      }
+
+      public void BlackBoxAppend(System.Collections.Queue events) {
       }
     }
   }

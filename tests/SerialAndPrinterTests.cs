@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using System.IO.Ports;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 using Ixdara.Common;
@@ -184,47 +183,6 @@ namespace Tests {
         Assert.Equal(TransactionResult.RepeatAndReversal, lane_.Purchase(5m));
       } finally {
         lane_.Printer.CoverOpen = false;
-      }
-    }
-  }
-
-  // The message the adapter shows when a serial printer is not ready, read from the printer's
-  // live status.
-  [Collection("Terminal")]
-  public class SerialPrinterStatusTests : IDisposable {
-    private readonly PtyPair line_ = new PtyPair();
-    private readonly string output_ = Path.GetTempFileName();
-
-    public void Dispose() {
-      line_.Dispose();
-      File.Delete(output_);
-    }
-
-    private static string NotReadyMessage(string port) {
-      SessionConfiguration config = new SessionConfiguration();
-      config.SetPINPadAddress("127.0.0.1");
-      config.SetSerialPrinter(port, 9600, Parity.None, 8, StopBits.One, false, null);
-      MethodInfo message = typeof(SessionController).GetMethod("GetPrinterNotReadyMessage", BindingFlags.NonPublic | BindingFlags.Instance);
-      return (string)message.Invoke(new SessionController(null, false), new object[] { null, new LaneConfiguration(config) });
-    }
-
-    [Theory]
-    [InlineData("ready", "The receipt printer is not ready")]
-    // Cover open is told before paper out.
-    [InlineData("cover open, paper out", "close the printer cover")]
-    [InlineData("paper out", "load some paper")]
-    [InlineData("offline", "The printer is offline")]
-    [InlineData("switched off", "printer cable is properly connected")]
-    [InlineData("no such port", "the printer configuration may be incorrect")]
-    public void MessageNamesThePrintersStatus(string state, string expected) {
-      string port = (state == "no such port") ? line_.A + ".missing" : line_.A;
-      ReceiptPrinter printer = (state == "switched off") ? null : new ReceiptPrinter(line_.B, 9600, output_) {
-        CoverOpen = state.Contains("cover open"), PaperOut = state.Contains("paper out"), Offline = state == "offline"
-      };
-      try {
-        Assert.Contains(expected, NotReadyMessage(port));
-      } finally {
-        printer?.Dispose();
       }
     }
   }

@@ -73,7 +73,7 @@ namespace Tests {
     }
 
     /// <summary>The operator at the adapter's window (another program) presses a button.</summary>
-    private static Task Operator(string button) {
+    internal static Task Operator(string button) {
       return Task.Run(() => {
         var watch = Stopwatch.StartNew();
         while (watch.Elapsed < TimeSpan.FromSeconds(30)) {

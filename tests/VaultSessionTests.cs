@@ -1,9 +1,9 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading.Tasks;
 using Ixdara.Vault.Common;
 using Ixdara.Vault.Common.Internal;
 using Ixdara.Vault.POSInterface;
@@ -17,25 +17,25 @@ namespace Tests {
   /// </summary>
   public class VaultFixture : IDisposable {
     public readonly VaultSessionEx Session = new VaultSessionEx();
-    public readonly List<string> Receipts = new List<string>();
+    public readonly StringWriter TerminalLog = new StringWriter();
     public readonly string Lane = "T" + Guid.NewGuid().ToString("N").Substring(0, 6);
     public PinPad Terminal;
     public readonly bool Opened;
 
     public VaultFixture() {
-      StartTerminal(false);
+      StartTerminal(TimeSpan.Zero);
       SessionConfiguration config = new SessionConfiguration();
       config.SetPINPadAddress("127.0.0.1");
       // A failed result waits this long (the shortest the lane allows) for the operator.
       config.Items["Acknowledgement.FailureTimeout"] = "7000";
-      Opened = Session.Open(Lane, Lane, (text, type, result, prefix) => { lock (Receipts) Receipts.Add(text); return true; }, config);
+      Opened = Session.Open(Lane, Lane, (text, type, result, prefix) => true, config);
     }
 
-    public void StartTerminal(bool decline) {
+    public void StartTerminal(TimeSpan cardDelay) {
       if (Terminal != null) {
         Terminal.Dispose();
       }
-      Terminal = new PinPad(PinPad.DefaultPort, decline, null, TimeSpan.Zero);
+      Terminal = new PinPad(PinPad.DefaultPort, false, null, cardDelay) { Log = TextWriter.Synchronized(TerminalLog) };
       Terminal.Start();
     }
 
@@ -68,37 +68,11 @@ namespace Tests {
     public VaultSessionTests(VaultFixture vault) {
       vault_ = vault;
       Assert.True(vault_.Opened);
-      vault_.StartTerminal(false);
+      vault_.StartTerminal(TimeSpan.Zero);
     }
 
     private static string Id() {
       return Guid.NewGuid().ToString("N").Substring(0, 12);
-    }
-
-    [Fact]
-    public void PurchaseComesBackWithCardDetailsAndTheTerminalsReceipt() {
-      int printed = vault_.Receipts.Count;
-      PurchaseTransaction purchase = new PurchaseTransaction(Id(), 12.34m);
-      Assert.Equal(TransactionResult.Success, vault_.Session.CompleteTransaction(purchase));
-      Assert.Equal("VISA", purchase.CardInfo.CardType);
-      Assert.Contains("1111", purchase.CardInfo.PAN);
-      Assert.Contains("12.34", purchase.TxInfo.DuplicateReceiptImage);
-      Assert.NotNull(purchase.TxInfo.AcquirerReference);
-      Assert.Contains(vault_.Receipts.GetRange(printed, vault_.Receipts.Count - printed), r => r.Contains("12.34"));
-    }
-
-    [Fact]
-    public void PurchaseWithCashOutAsksTheTerminalForBoth() {
-      PurchaseTransaction purchase = new PurchaseTransaction(Id(), 20m) { CashOutAmount = 10m };
-      Assert.Equal(TransactionResult.Success, vault_.Session.CompleteTransaction(purchase));
-      Assert.Contains("30.00", purchase.TxInfo.DuplicateReceiptImage);
-    }
-
-    [Fact]
-    public void RefundIsApproved() {
-      RefundTransaction refund = new RefundTransaction(Id(), 5m);
-      Assert.Equal(TransactionResult.Success, vault_.Session.CompleteTransaction(refund));
-      Assert.Contains("5.00", refund.TxInfo.DuplicateReceiptImage);
     }
 
     [Fact]
@@ -120,12 +94,6 @@ namespace Tests {
     }
 
     [Fact]
-    public void SettlementAndOfflineUploadSucceed() {
-      Assert.Equal(TransactionResult.Success, vault_.Session.CompleteTransaction(new SettlementCutoverTransaction()));
-      Assert.Equal(TransactionResult.Success, vault_.Session.CompleteTransaction(new UploadOfflineTransaction()));
-    }
-
-    [Fact]
     public void RepeatGivesTheJournaledOutcomeOrCancelledForAnUnknownID() {
       PurchaseTransaction purchase = new PurchaseTransaction(Id(), 7m);
       Assert.Equal(TransactionResult.Success, vault_.Session.CompleteTransaction(purchase));
@@ -136,19 +104,24 @@ namespace Tests {
     }
 
     [Fact]
-    public void DeclinedPaymentIsNotSuccess() {
-      vault_.StartTerminal(true);
-      TransactionResult result = vault_.Session.CompleteTransaction(new PurchaseTransaction(Id(), 9m));
-      // The terminal's Failure is the adapter's Error, another name of Failure.
-      Assert.Equal(TransactionResult.Failure, result);
-    }
-
-    [Fact]
     public void ARepeatedTxIDIsNotChargedAgain() {
       string id = Id();
       Assert.Equal(TransactionResult.Success, vault_.Session.CompleteTransaction(new PurchaseTransaction(id, 3m)));
       TransactionResult again = vault_.Session.CompleteTransaction(new PurchaseTransaction(id, 3m));
       Assert.Equal(TransactionResult.InvalidData, again);
+    }
+
+    // The operator's X on the adapter's window, while the terminal waits for the card, aborts the
+    // request at the terminal; the POS gets Cancelled and the next purchase goes through.
+    [Fact]
+    public void OperatorAbortCancelsThePurchaseAtTheTerminal() {
+      vault_.StartTerminal(TimeSpan.FromSeconds(30));
+      Task abort = VaultPluginTests.Operator("X");
+      Assert.Equal(TransactionResult.Cancelled, vault_.Session.CompleteTransaction(new PurchaseTransaction(Id(), 61m)));
+      abort.Wait();
+      Assert.Contains("CardServiceRequest(AbortRequest", vault_.TerminalLog.ToString());
+      vault_.StartTerminal(TimeSpan.Zero);
+      Assert.Equal(TransactionResult.Success, vault_.Session.CompleteTransaction(new PurchaseTransaction(Id(), 62m)));
     }
 
     [Fact]

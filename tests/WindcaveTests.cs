@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -151,6 +152,46 @@ namespace Tests {
       Assert.Equal(EftposAction.eStatus.OK, action.EftposStatus);
       Assert.Equal("VISA", action.CardType);
       Assert.Contains("Beginning ExecuteRecovery", File.ReadAllText(controller.LogFileName));
+    }
+
+    [Fact]
+    public void ZeroPurchase_FailsWithItsMessageAndRecoversNothing() {
+      var controller = Controller(hosts_.Fast, "S-ZERO");
+      DoTransaction(controller, Action(EftposAction.eAction.Refund, -5m));
+      Task user = User(f => f is PurchaseRefundForm, f => Click(f, b => b.Name == "cancelButton"));
+      var action = Action(EftposAction.eAction.PurchaseCash, 0m);
+      DoTransaction(controller, action);
+      user.Wait();
+      Assert.Equal(EftposAction.eStatus.Failed, action.EftposStatus);
+      Assert.Equal("A transaction cannot be performed for $0", controller.LastMessage);
+      Assert.Null(action.CardType);
+      Assert.Single(Regex.Matches(Receipts, "----- receipt"));
+    }
+
+    // Reset while the purchase still polls hands it to the recovery form, which gets its outcome;
+    // the receipt prints once. A recovery form that cannot settle is given up, so a fault ends.
+    [Fact]
+    public void ResetWhilePolling_RecoversThisTransactionOnce() {
+      var controller = Controller(hosts_.Slow, "S-RESET");
+      var done = new ManualResetEventSlim();
+      // Reset is clicked after the user's call returns, as its recovery form is modal.
+      Task user = User(f => f is PurchaseRefundForm && f.Controls["terminalLabel"].Text.Contains("PRESENT/INSERT CARD"), f => f.BeginInvoke(new Func<bool>(() => Click(f, b => b.Name == "resetButton"))) != null)
+        .ContinueWith(t => {
+          while (!done.Wait(50)) {
+            try {
+              Form recovery = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is RecoverTransactionForm && f.IsHandleCreated && f.Visible);
+              recovery?.BeginInvoke(new Func<bool>(() => Click(recovery, b => b.Name == "abortButton")));
+            } catch (InvalidOperationException) {
+            }
+          }
+        });
+      var action = Action(EftposAction.eAction.PurchaseCash, 41m);
+      DoTransaction(controller, action);
+      done.Set();
+      user.Wait();
+      Assert.Equal(EftposAction.eStatus.OK, action.EftposStatus);
+      Assert.True(string.IsNullOrEmpty(controller.LastMessage), controller.LastMessage);
+      Assert.Single(Regex.Matches(Receipts, "----- receipt"));
     }
 
     [Fact]

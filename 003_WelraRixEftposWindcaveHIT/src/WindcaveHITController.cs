@@ -55,6 +55,7 @@ namespace WelraRix.Eftpos.WindcaveHIT
         private WindcaveHITApi WindcaveHITApi { get; set; }
         private string LastPurchaseRefundFeedback { get; set; }
         private BackgroundWorker BackgroundWorker { get; set; } = new BackgroundWorker();
+        private CheckStatusArgs PollArgs { get; set; }
 
         /// <summary>
         /// Creates a new controller, which is able to run multiple actions via the various
@@ -174,7 +175,7 @@ namespace WelraRix.Eftpos.WindcaveHIT
         /// </summary>
         private void BackgroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            CheckStatusArgs args = (CheckStatusArgs)e.Argument;
+            CheckStatusArgs args = PollArgs = (CheckStatusArgs)e.Argument;
             SetExtraButtons(args.IsRecovery, args.Button1Text, args.Button2Text, args.DisplayLines);
             var response = WindcaveHITApi.WaitForStatusComplete(args);
             e.Result = response;
@@ -463,7 +464,7 @@ namespace WelraRix.Eftpos.WindcaveHIT
         /// <summary>
         /// This starts the terminal transaction and returns without waiting. The result arrives
         /// later through the BackgroundWorker. A zero total, with the signs of both amounts
-        /// ignored, is logged and nothing is sent.
+        /// ignored, is logged, nothing is sent and the transaction fails with that message.
         /// </summary>
         public override void ExecutePurchaseRefund()
         {
@@ -474,6 +475,9 @@ namespace WelraRix.Eftpos.WindcaveHIT
             if ((spendDollars + cashoutDollars) == 0)
             {
                 LogAdd(new Exception("A transaction cannot be performed for $0"));
+                _EftposAction.EftposStatus = EftposAction.eStatus.Failed;
+                this.LastPurchaseRefundFeedback = LastMessage;
+                UpdatePurchaseRefundForm();
                 return;
             }
 
@@ -534,7 +538,7 @@ namespace WelraRix.Eftpos.WindcaveHIT
                 // can still be recovered.
                 SaveTransaction();
                 // RunWorkerAsync throws if the worker is still busy, so only one poll may be
-                // running at a time across purchase and recovery.
+                // running at a time across purchase and recovery; a recovery takes over this one.
                 BackgroundWorker.RunWorkerAsync(args);
 
             }
@@ -782,6 +786,13 @@ namespace WelraRix.Eftpos.WindcaveHIT
                 string sMsg9 = "The Eftpos transaction reference could not be retrieved, so the outcome could not be determined.";
                 _RecoverTransactionForm.BeginInvoke(new BasicDelegate(UpdateRecoverTransactionForm));
                 _RecoverTransactionForm.SetFeedbackText(sMsg9);
+                return;
+            }
+            // A Reset while the purchase's own poll still runs: that poll asks about this same
+            // transaction, so it goes on and its outcome is shown on the recovery form.
+            if (BackgroundWorker.IsBusy)
+            {
+                PollArgs.IsRecovery = true;
                 return;
             }
             //start the poll

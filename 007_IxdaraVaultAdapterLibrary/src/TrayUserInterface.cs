@@ -63,7 +63,16 @@ namespace Ixdara.Vault.AdapterLibrary
 				}
 				// terminate (exit) the application thread running in our
 				// second UI thread.
-				appContext_.ExitThread();
+				// Under Mono the message loop ends only when ExitThread runs on its own thread, and
+				// its quit message goes to the context's main form: a hidden one made there with
+				// its handle, which the context disposes.
+				uiInvoker_.BeginInvoke(new MethodInvoker(() =>
+				{
+					Form quitTarget = new Form();
+					IntPtr handle = quitTarget.Handle;
+					appContext_.MainForm = quitTarget;
+					appContext_.ExitThread();
+				}));
 
 				// ExitThread only ends the message loop, so allow one second for the using blocks
 				// to dispose the icon before the thread is aborted.

@@ -66,8 +66,8 @@ namespace HostExample {
           };
           controller.DoTransaction(action);
         }
-        if (action.InTransaction && action.EftposStatus != EftposAction.eStatus.Unknown) {
-          // The host records the sale with its outcome, then commits.
+        if (action.InTransaction && action.EftposStatus != EftposAction.eStatus.Unknown && action.EftposStatus != EftposAction.eStatus.NotSet) {
+          // The host records the sale with its final outcome, then commits.
           controller.CommitTransaction();
           action.InTransaction = false;
         }

@@ -395,6 +395,8 @@ namespace TerminalStub {
 
       bool usesCard = request.RequestType != "ChequeVerification";
       if (cardDelay_ > TimeSpan.Zero) {
+        // The card prompt shows on the cashier display while the terminal waits for the card.
+        device.Output("CashierDisplay", "PRESENT CARD", null);
         WriteLog("terminal", string.Format("waiting {0} s for the card", cardDelay_.TotalSeconds));
         if (abort.WaitOne(cardDelay_)) {
           return Aborted(request, device);

@@ -82,7 +82,7 @@ namespace GardaZo.POD.Logging
       // events from the same stream.
       lock (lockObject_)
       {
-        foreach (IEventAppender appender in appenders_)
+        foreach (IEventAppender appender in appenders_.ToArray())
         {
           try
           {
@@ -90,8 +90,7 @@ namespace GardaZo.POD.Logging
           }
           catch (Exception ex)
           {
-            // A failing appender is dropped from the list. Removing it while the foreach is
-            // enumerating invalidates the enumerator, so the next MoveNext throws out of Append.
+            // A failing appender is dropped from the list; the others still get the event.
             appenders_.Remove(appender);
             Console.WriteLine("!!! Appender failure !!! - {0}", ex);
           }
