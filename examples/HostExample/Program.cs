@@ -66,7 +66,7 @@ namespace HostExample {
           };
           controller.DoTransaction(action);
         }
-        if (action.InTransaction && action.EftposStatus != EftposAction.eStatus.Unknown && action.EftposStatus != EftposAction.eStatus.NotSet) {
+        if (action.InTransaction && action.IsFinal) {
           // The host records the sale with its final outcome, then commits.
           controller.CommitTransaction();
           action.InTransaction = false;

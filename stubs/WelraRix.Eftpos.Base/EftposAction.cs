@@ -53,7 +53,7 @@ namespace WelraRix.Eftpos.Base {
     public string ProviderTxnRef { get; set; }
     public bool IsSignedReceipt { get; set; }
 
-    internal bool IsFinal {
+    public bool IsFinal {
       get { return EftposStatus == eStatus.OK || EftposStatus == eStatus.Succeeded || EftposStatus == eStatus.Failed; }
     }
   }
