@@ -7,6 +7,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Glass;
 using GardaZo.POD;
@@ -141,6 +142,23 @@ namespace Tests {
         get { return Arguments.LaneIdentifier; }
       }
 
+      // Takes each receipt the adapter sends to the print port and answers it printed, as the
+      // Vault library does.
+      public void ServePrints() {
+        Run(() => {
+          try {
+            while (true) {
+              using (Socket socket = Prints.AcceptSocket()) {
+                while (socket.Receive(new byte[4096]) > 0) { }
+                socket.Send(new byte[] { 1 });
+              }
+            }
+          } catch (Exception) {
+            // The lane has been disposed.
+          }
+        });
+      }
+
       public void Dispose() {
         Pos.Stop();
         Prints.Stop();
@@ -194,6 +212,101 @@ namespace Tests {
         Assert.Contains("EpsMenu", log.ToString());
         Assert.DoesNotContain("Logoff", log.ToString());
       }
+    }
+
+    // A request on the POS end of the session, framed as the Vault library frames it.
+    private static void Send(Socket pos, string type, string id) {
+      FieldCollection request = new FieldCollection();
+      request.SetField(VaultField.TxType, type);
+      request.SetField(VaultField.TxID, id);
+      request.SetField(VaultField.SaleAmount, 10m);
+      MemoryStream stream = new MemoryStream();
+      request.Write(stream);
+      pos.Send(IntegerEncoder.Encode(stream.Length, 4, NumberEncoding.MSB).Bytes);
+      pos.Send(stream.ToArray());
+    }
+
+    private static byte[] Receive(Socket pos, int count) {
+      byte[] data = new byte[count];
+      for (int n = 0, r; n < count; n += r) {
+        Assert.NotEqual(0, r = pos.Receive(data, n, count - n, SocketFlags.None));
+      }
+      return data;
+    }
+
+    private static FieldCollection Receive(Socket pos) {
+      int size = (int)IntegerEncoder.Decode(new ByteArray(Receive(pos, 4)), 4, NumberEncoding.MSB);
+      return new FieldCollection(new MemoryStream(Receive(pos, size)));
+    }
+
+    // Runs one purchase through a new session controller of the lane, and ends the session.
+    private static FieldCollection Purchase(Lane lane, string id) {
+      using (SessionController controller = new SessionController(lane.Arguments, false)) {
+        Thread loop;
+        using (Socket pos = Start(controller, lane, out loop)) {
+          Send(pos, "PurchaseTransaction", id);
+          FieldCollection response = Receive(pos);
+          controller.CloseSession();
+          Assert.True(loop.Join(10000));
+          return response;
+        }
+      }
+    }
+
+    [Fact]
+    public void ARequestThatArrivesWhileAnotherRunsIsServedAfterIt() {
+      using (Lane lane = new Lane(PosConfig()))
+      using (PinPad terminal = new PinPad(PinPad.DefaultPort, false, null, TimeSpan.FromSeconds(3)) { Log = new StringWriter() })
+      using (SessionController controller = new SessionController(lane.Arguments, false)) {
+        terminal.Start();
+        lane.ServePrints();
+        Thread loop;
+        using (Socket pos = Start(controller, lane, out loop)) {
+          Send(pos, "PurchaseTransaction", "R1");
+          Thread.Sleep(1000);
+          Send(pos, "PurchaseTransaction", "R2");
+          Assert.Equal("Success", Receive(pos).GetField<string>(VaultField.Result));
+          Assert.Equal("Success", Receive(pos).GetField<string>(VaultField.Result));
+          controller.CloseSession();
+          Assert.True(loop.Join(10000));
+        }
+      }
+    }
+
+    [Fact]
+    public void ATransactionRecoveredAtTheNextRequestKeepsItsOwnReceipt() {
+      using (Lane lane = new Lane(PosConfig()))
+      using (Terminal(null, new StringWriter())) {
+        lane.ServePrints();
+        string receipt = Purchase(lane, "A1").GetField<string>(VaultField.ReceiptImage);
+        Assert.False(string.IsNullOrEmpty(receipt));
+        // The adapter ended before the result reached its journal, as in a power failure.
+        using (Journal journal = new Journal(lane.Id, "P1")) {
+          string terminalId = journal.GetTerminalRequestID("A1");
+          journal.ForgetTx("A1", false);
+          journal.BeginTx("A1", terminalId, null, true);
+        }
+        Purchase(lane, "B1");
+        using (Journal journal = new Journal(lane.Id, "P1")) {
+          Assert.Equal(receipt, journal.GetTxState("A1").Response.GetField<string>(VaultField.ReceiptImage));
+        }
+      }
+    }
+
+    [Fact]
+    public void OperatorWindowsWhoseThreadHasEndedDoNotHangTheirCallers() {
+      // The tray thread fails before its icon exists (it has no session to show).
+      Assert.True(Task.Run(() => {
+        using (TrayUserInterface tray = new TrayUserInterface(null)) {
+          tray.ShowBalloonTip(TimeSpan.FromSeconds(1), "ready", ToolTipIcon.Info);
+        }
+      }).Wait(10000));
+      // The console's message loop ends while its action is still running.
+      ConsoleUserInterface console = new ConsoleUserInterface();
+      console.BeginAction(new AcknowledgementAction("left running"));
+      Answer<AcknowledgementAction>(f => Application.ExitThread());
+      ((Thread)typeof(ConsoleUserInterface).GetField("uiThread_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(console)).Join(10000);
+      Assert.True(Task.Run(() => { console.AbortAction(); console.Dispose(); }).Wait(10000));
     }
 
     private class Controller : ISessionController {
@@ -387,7 +500,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void FileBlocksAreReassembledAndAFileWithTheWrongCRCIsRefused() {
+    public void FileBlocksAreReassembledAndAFileWithTheWrongCRCOrACutRequestIsRefused() {
       byte[] file = new byte[9000];
       new Random(6).NextBytes(file);
       using (Lane lane = new Lane(PosConfig()))
@@ -402,6 +515,12 @@ namespace Tests {
         byte[] other = file.Reverse().ToArray();
         Assert.Equal(new[] { "Success", "Success", "Aborted" }, Upload(terminal.GetStream(), other, CRC32.Compute(file)));
         Assert.Equal(file, state.GetPOSFile().ToBytes());
+        // The rest of a request would come after the adapter's three seconds: the half is not
+        // taken as a request, and the link is closed.
+        byte[] body = Encoding.UTF8.GetBytes(new IFSFFileUploadRequest("Output", "P1", "1", "9").GetXmlString());
+        terminal.GetStream().Write(IntegerEncoder.Encode(body.Length, 4, NumberEncoding.MSB).Bytes, 0, 4);
+        terminal.GetStream().Write(body, 0, body.Length / 2);
+        Assert.Equal(0, terminal.GetStream().Read(new byte[4], 0, 4));
       }
     }
 

@@ -44,8 +44,8 @@ namespace Ixdara.Vault.AdapterLibrary
                 if (uiThread_ != null)
                 {
                     // wait for console to start before aborting else closing
-                    // will deadlock
-                    while (!created_)
+                    // will deadlock; a thread whose loop has ended has nothing to stop
+                    while (!created_ && uiThread_.IsAlive)
                     {
                         Thread.Sleep(TimeSpan.FromMilliseconds(100));
                     }
@@ -53,7 +53,10 @@ namespace Ixdara.Vault.AdapterLibrary
                     // A pure 'Close()' on the form doesn't seem to actually cause the
                     // thread to exit - only ExitThread() works reliably.
                     // Under Mono the message loop ends only when ExitThread runs on its own thread.
-                    console_.BeginInvoke(new MethodInvoker(appContext_.ExitThread));
+                    if (created_)
+                    {
+                        console_.BeginInvoke(new MethodInvoker(appContext_.ExitThread));
+                    }
 
                     if (!uiThread_.Join(TimeSpan.FromSeconds(1)))
                     {
@@ -134,7 +137,7 @@ namespace Ixdara.Vault.AdapterLibrary
 
         /// <summary>
         /// Aborting before the form exists would be lost, so this waits until the UI thread has
-        /// created it.
+        /// created it, or has ended without it.
         /// </summary>
         public void AbortAction()
         {
@@ -142,8 +145,9 @@ namespace Ixdara.Vault.AdapterLibrary
 
             if (executingAction_)
             {
-                // console may not have started yet...
-                while (!created_)
+                // console may not have started yet, or its thread may have ended...
+                Thread uiThread = uiThread_;
+                while (!created_ && uiThread != null && uiThread.IsAlive)
                 {
                     Thread.Sleep(TimeSpan.FromMilliseconds(100));
                 }

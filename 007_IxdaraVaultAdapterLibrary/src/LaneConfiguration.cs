@@ -35,6 +35,7 @@ namespace Ixdara.Vault.AdapterLibrary
 				ReconfigurePrinter = false;
 				ReconfigurePosition = false;
 				ReconfigureWindowSize = false;
+				ReconfigureResultDisplay = false;
 
 				// Channel
 				if (config.Items.ContainsKey("PINPad.NetworkAddress"))

@@ -102,7 +102,7 @@ namespace Ixdara.Vault.AdapterLibrary
 	/// Configuration for a serial printer.
 	/// </summary>
 	[Serializable()]
-	public class SerialPrinterConfiguration : PrinterConfiguration
+	public class SerialPrinterConfiguration : PrinterConfiguration, ISerializable
 	{
 		/// <summary>
 		/// Default constructor.

@@ -258,7 +258,13 @@ namespace Ixdara.Vault.AdapterLibrary
 						// branches clear this flag, which re-sends the same request through a new
 						// request session.
 						bool flag = false;
-						if (PreRequestChecks(request))
+						// A software update from the tray may have ended the terminal session
+						// while this request was being read.
+						if (terminalSession_ == null)
+						{
+							posSession_.SendResponse(request, StandardResponse.Busy);
+						}
+						else if (PreRequestChecks(request))
 						{
 							while (!flag)
 							{
@@ -376,7 +382,10 @@ namespace Ixdara.Vault.AdapterLibrary
 					{
 						// Runs on every exit path, including exceptions, so the console is hidden
 						// and the mutex is always released when it was taken.
-						terminalSession_.Console.HideConsole();
+						if (terminalSession_ != null)
+						{
+							terminalSession_.Console.HideConsole();
+						}
 						Monitor.Exit(terminalSessionMutex_);
 					}
 				}
@@ -611,6 +620,7 @@ namespace Ixdara.Vault.AdapterLibrary
                         if (terminalSession_ != null)
                         {
                             terminalSession_.Dispose();
+                            terminalSession_ = null;
                         }
                         terminalSession_ = new VaultTerminalSession(arguments_);
                         initResult_ = result;

@@ -83,6 +83,8 @@ namespace Ixdara.Vault.AdapterLibrary
 		protected override void OnDispose()
 		{
 			trayIcon_.Visible = false;
+			trayIcon_.ContextMenu.Dispose();
+			trayIcon_.Dispose();
 		}
 
 		#endregion

@@ -30,8 +30,8 @@ namespace Ixdara.Vault.AdapterLibrary
 				uiThread_.Name = "Tray UI Thread";
 				uiThread_.Start(session);
 				// Mono's text layout is not safe on two UI threads at once, so the icon is made before
-				// the caller goes on to show a dialog.
-				while (created_ == false)
+				// the caller goes on to show a dialog. A thread that failed before then has ended.
+				while (created_ == false && uiThread_.IsAlive)
 				{
 					Thread.Sleep(TimeSpan.FromMilliseconds(100));
 				}
@@ -56,23 +56,26 @@ namespace Ixdara.Vault.AdapterLibrary
 			{
 				// Waits until the UI thread has built the context, since appContext_ is null
 				// before then. If the UI thread failed during creation, created_ never becomes
-				// true and this loop does not end.
-				while (created_ == false)
+				// true and the thread has ended: there is no loop to stop.
+				while (created_ == false && uiThread_.IsAlive)
 				{
 					Thread.Sleep(TimeSpan.FromMilliseconds(100));
 				}
-				// terminate (exit) the application thread running in our
-				// second UI thread.
-				// Under Mono the message loop ends only when ExitThread runs on its own thread, and
-				// its quit message goes to the context's main form: a hidden one made there with
-				// its handle, which the context disposes.
-				uiInvoker_.BeginInvoke(new MethodInvoker(() =>
+				if (created_)
 				{
-					Form quitTarget = new Form();
-					IntPtr handle = quitTarget.Handle;
-					appContext_.MainForm = quitTarget;
-					appContext_.ExitThread();
-				}));
+					// terminate (exit) the application thread running in our
+					// second UI thread.
+					// Under Mono the message loop ends only when ExitThread runs on its own thread, and
+					// its quit message goes to the context's main form: a hidden one made there with
+					// its handle, which the context disposes.
+					uiInvoker_.BeginInvoke(new MethodInvoker(() =>
+					{
+						Form quitTarget = new Form();
+						IntPtr handle = quitTarget.Handle;
+						appContext_.MainForm = quitTarget;
+						appContext_.ExitThread();
+					}));
+				}
 
 				// ExitThread only ends the message loop, so allow one second for the using blocks
 				// to dispose the icon before the thread is aborted.
@@ -103,7 +106,7 @@ namespace Ixdara.Vault.AdapterLibrary
 				// Here we try to be a bit patient, but not too patient.
 				// We tell the system tray to pop a notification whenever
 				// Vault becomes ready.  See if the icon is hooked up.
-				while (created_ == false)
+				while (created_ == false && uiThread_.IsAlive)
 				{
 					Thread.Sleep(TimeSpan.FromMilliseconds(100));
 				}

@@ -58,6 +58,7 @@ namespace Ixdara.Vault.AdapterLibrary
                 catch (Exception ex)
                 {
                     logger_.LogWarning("Connect failed - {0}", ex.Message);
+                    return;
                 }
                 request.Write(new ByteArray(1, (byte)1));
                 request.EndStream();
@@ -89,9 +90,10 @@ namespace Ixdara.Vault.AdapterLibrary
 
         public FieldCollection GetNextRequest(TimeSpan timeout)
         {
-            FieldCollection result = null;
+            FieldCollection result = pendingRequest_;
+            pendingRequest_ = null;
 
-            if (sessionSocket_ != null)
+            if (result == null && sessionSocket_ != null)
             {
                 ByteArray sizeData = new ByteArray(4);
                 int bytesRead = sessionSocket_.Read(sizeData, 0, 4, timeout);
@@ -107,7 +109,10 @@ namespace Ixdara.Vault.AdapterLibrary
                         if (size > 0)
                         {
                             ByteArray buffer = new ByteArray(size);
-                            sessionSocket_.Read(buffer, 0, size, TimeSpan.FromSeconds(3));
+                            if (sessionSocket_.Read(buffer, 0, size, TimeSpan.FromSeconds(3)) != size)
+                            {
+                                throw new ApplicationException("invalid message");
+                            }
                             result = new FieldCollection(new MemoryStream(buffer.Bytes));
                         }
                         else
@@ -157,9 +162,12 @@ namespace Ixdara.Vault.AdapterLibrary
         {
             if (sessionSocket_ != null)
             {
-                // Checks for the logout signal
-                // 
-                GetNextRequest(TimeSpan.Zero);
+                // Checks for the logout signal; a request read here is kept for the next
+                // GetNextRequest.
+                if (pendingRequest_ == null)
+                {
+                    pendingRequest_ = GetNextRequest(TimeSpan.Zero);
+                }
 
                 // Checks for disconnection
                 //
@@ -204,6 +212,7 @@ namespace Ixdara.Vault.AdapterLibrary
         private AdapterInitResult configResult_;
         private StreamStack sessionChannel_;
         private bool logOffIndicatorSent_ = false;
+        private FieldCollection pendingRequest_;
         private TcpSocket sessionSocket_;
 
         // Class Logger

@@ -507,14 +507,16 @@ namespace Ixdara.Vault.AdapterLibrary
                         ConfigurePosition(ui, tx);
                         ConfigureResultDisplay(ui, tx);
 
+                        bool wizardActive = tx.Root.WizardActive;
                         tx.Root.WizardActive = false;
                         tx.Commit();
                         logger_.LogDebug("Configuration saved");
+                        result = AdapterInitResult.OK;
 
                         /*
                          * Final sucess messages.
                          */
-                        if (tx.Root.WizardActive)
+                        if (wizardActive)
                         {
                             switch (result)
                             {
@@ -529,7 +531,6 @@ namespace Ixdara.Vault.AdapterLibrary
                                     break;
                             }
                         }
-                        result = AdapterInitResult.OK;
                     }
                     catch (ActionCancelledException)
                     {
@@ -607,14 +608,14 @@ namespace Ixdara.Vault.AdapterLibrary
                         DecimalEntryAction resultTimeout = new DecimalEntryAction("Enter the timeout (in seconds) to use when acknowledging a successful transaction:",
                             "3.0", 2, 4, 1);
                         ui.ExecuteAction(resultTimeout);
-                        tx.Root.SuccessResultDelay = (int)(Double.Parse(resultTimeout.DataEntryText) * 1000);
+                        tx.Root.SuccessResultDelay = (int)(Double.Parse(resultTimeout.DataEntryText, System.Globalization.CultureInfo.InvariantCulture) * 1000);
                     }
                     else
                     {
                         DecimalEntryAction resultDelay = new DecimalEntryAction("Enter the delay (in seconds) to use when displaying the result of a successful transaction:",
                             "2.0", 0, 3, 1);
                         ui.ExecuteAction(resultDelay);
-                        tx.Root.SuccessResultDelay = (int)(Double.Parse(resultDelay.DataEntryText) * 1000);
+                        tx.Root.SuccessResultDelay = (int)(Double.Parse(resultDelay.DataEntryText, System.Globalization.CultureInfo.InvariantCulture) * 1000);
                     }
 
                     if (tx.Root.SuccessResultDelay < 2000)
@@ -627,7 +628,7 @@ namespace Ixdara.Vault.AdapterLibrary
                     DecimalEntryAction failTimeout = new DecimalEntryAction("Enter the timeout (in seconds) to use when acknowledging a failed transaction:",
                         "300.0", 2, 4, 1);
                     ui.ExecuteAction(failTimeout);
-                    tx.Root.FailureResultTimeout = (int)(Double.Parse(failTimeout.DataEntryText) * 1000);
+                    tx.Root.FailureResultTimeout = (int)(Double.Parse(failTimeout.DataEntryText, System.Globalization.CultureInfo.InvariantCulture) * 1000);
                     if (tx.Root.FailureResultTimeout < 7000)
                     {
                         AcknowledgementAction invalidTimeout = new AcknowledgementAction("The failed transaction timeout cannot be less than 7 seconds. The minimum timeount will be applied.");

@@ -555,7 +555,7 @@ namespace Ixdara.Vault.AdapterLibrary.Channels
                                 {
                                     // The duplicate receipt is added before the fields are
                                     // journaled, so the stored result includes the receipt image.
-                                    AddDuplicateReceipt(fields);
+                                    AddDuplicateReceipt(fields, pendingRequest_.POSRequestID);
 
                                     // Get the preauth stan so that it can be repeated without having to obtain it again
                                     journal_.CompleteTx(pendingRequest_.POSRequestID, fields);
@@ -1460,7 +1460,7 @@ namespace Ixdara.Vault.AdapterLibrary.Channels
                                 journal_.CloseAccount(request_.GetField<String>("AccountID"), response_);
                             }
 
-                            AddDuplicateReceipt(response_);
+                            AddDuplicateReceipt(response_, posRequestID_);
 
                             logger_.LogDebug("Completing transaction - result was '{0}'", terminalResponse.OverallResult);
                             journal_.CompleteTx(posRequestID_, response_);
@@ -1481,11 +1481,11 @@ namespace Ixdara.Vault.AdapterLibrary.Channels
             }
         }
 
-        void AddDuplicateReceipt(FieldCollection response)
+        void AddDuplicateReceipt(FieldCollection response, string posRequestID)
         {
             // Any ReceiptImage field already present is replaced by the journal's duplicate
-            // receipt for this POS ID.
-            response.SetField("ReceiptImage", journal_.GetDuplicateReceipt(posRequestID_));
+            // receipt for the given POS ID.
+            response.SetField("ReceiptImage", journal_.GetDuplicateReceipt(posRequestID));
         }
 
         #endregion

@@ -119,7 +119,7 @@ namespace Ixdara.Vault.AdapterLibrary.Channels
                     {
                         long paylen = IntegerEncoder.Decode(hdrBytes, 4, NumberEncoding.MSB);
                         ByteArray buffer = deviceSocket_.Read((int)paylen, TimeSpan.FromSeconds(3));
-                        if (buffer.Count > 0)
+                        if (buffer.Count > 0 && buffer.Count == paylen)
                         {
                             xmlText = StringEncoder.Decode(buffer, System.Text.Encoding.UTF8);
                             ProcessRequest(xmlText);

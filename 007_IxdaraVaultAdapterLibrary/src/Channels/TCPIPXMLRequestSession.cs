@@ -149,7 +149,7 @@ namespace Ixdara.Vault.AdapterLibrary.Channels
 
                 nextPing_ = RealTimeClock.UtcNow.Add(pingInterval_);
                 // Sending also counts as recent contact, so the ping timeout restarts from here.
-                lastPing_ = RealTimeClock.UtcNow.Add(pingInterval_);           
+                lastPing_ = RealTimeClock.UtcNow;           
                 logger_.LogDebug("Sent {0}", request);
             }
             catch
