@@ -66,8 +66,8 @@ namespace Tests {
       }
     }
 
-    // A save that fails before the old file is deleted leaves the old data; one that fails after
-    // leaves only the new temporary file, which the next open takes as the data.
+    // A save that fails before the old file is deleted leaves the old data, in memory too; one
+    // that fails after leaves only the new temporary file, which the next open takes as the data.
     [Fact]
     public void InterruptedSaveIsRepairedOnNextOpen() {
       try {
@@ -75,6 +75,7 @@ namespace Tests {
           Exceptions.PersistentStoreSavePoint2.Enabled = true;
           Commit(store, "lost");
           Exceptions.PersistentStoreSavePoint2.Enabled = false;
+          Assert.Empty(Read(store));
         }
         using (PersistentStore<List<string>> store = Open()) {
           Assert.Empty(Read(store));

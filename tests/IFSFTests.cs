@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Xml;
 using Ixdara.Common.IFSF;
 using Xunit;
 
@@ -96,6 +98,22 @@ namespace Tests {
       Assert.Throws<ApplicationException>(() => IFSFMessage.Parse<IFSFResponse>("<Unknown />"));
       Assert.Throws<InvalidCastException>(() => IFSFMessage.Parse<IFSFServiceResponse>(
         new IFSFCardServiceRequest("CardPayment", "POS1", "1", null, null).GenerateResponse("Success").GetXmlString()));
+    }
+
+    // Amounts on the wire use a point, and read the same under a culture whose separator is a comma.
+    [Fact]
+    public void AmountsReadTheSameUnderACommaCulture() {
+      CultureInfo culture = CultureInfo.CurrentCulture;
+      try {
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        IFSFDeviceInputResponse input = IFSFMessage.Parse<IFSFDeviceInputResponse>("<DeviceResponse RequestType='Input' WorkstationID='POS1' RequestID='5' OverallResult='Success'><Input InResult='Success'><InputValue><InNumber>12.50</InNumber></InputValue></Input></DeviceResponse>");
+        Assert.Equal(12.50M, input.GetDecimalValue());
+        XmlDocument doc = new XmlDocument();
+        doc.LoadXml("<SaleItem ItemID='1'><ProductCode>FUEL</ProductCode><Amount>40.00</Amount></SaleItem>");
+        Assert.Equal(40.00M, new SaleItemInfo(doc.DocumentElement).Amount);
+      } finally {
+        CultureInfo.CurrentCulture = culture;
+      }
     }
   }
 }

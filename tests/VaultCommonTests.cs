@@ -20,8 +20,9 @@ namespace Tests {
       }
     }
 
-    // Every field type the POS and adapter exchange reads back from its bytes as written; a null
-    // string is never stored, and a stream cut short is refused.
+    // Every field type the POS and adapter exchange reads back from its bytes as written, also
+    // when a stream hands them over a few at a time; a null string is never stored, a stream cut
+    // short is refused, and equal collections filled in another order hash the same.
     [Fact]
     public void FieldCollectionRoundTripsEveryFieldType() {
       FieldCollection fc = new FieldCollection();
@@ -50,10 +51,23 @@ namespace Tests {
       Assert.Equal(1.999M, Math.Round(back.GetField<SaleItem>("SaleItem-1").UnitAmount, 3));
       Assert.Null(back.GetField<SaleItem>("SaleItem-2").ProductCode);
       Assert.Equal(-0.001M, back.GetField<decimal>("Decimal"));
+      Assert.Equal(fc, new FieldCollection(new Trickle(stream.ToArray())));
 
       byte[] cut = new byte[stream.Length - 1];
       Array.Copy(stream.ToArray(), cut, cut.Length);
       Assert.Throws<ArgumentException>(() => new FieldCollection(new MemoryStream(cut)));
+
+      FieldCollection ab = new FieldCollection(), ba = new FieldCollection();
+      ab.SetField("A", 1); ab.SetField("B", "b");
+      ba.SetField("B", "b"); ba.SetField("A", 1);
+      Assert.Equal(ab.GetHashCode(), ba.GetHashCode());
+    }
+
+    class Trickle : MemoryStream {
+      public Trickle(byte[] bytes) : base(bytes) { }
+      public override int Read(byte[] buffer, int offset, int count) {
+        return base.Read(buffer, offset, Math.Min(count, 3));
+      }
     }
 
     // The Vault library installs the adapter; the newest install is found again, and its folder

@@ -135,17 +135,19 @@ namespace Ixdara.Common
 
                     try
                     {
-                        // If this throws, root_ is left at default(T) until something reloads it.
                         SaveRoot();
                     }
                     catch
                     {
                         //
-                        // Roll back the in-memory object. If the save was partially
-                        // successful (which shouldn't happen), the store will be
-                        // able to roll back the next time it is opened.
+                        // Roll back the in-memory object by reloading it. If the save
+                        // got past deleting the primary file, the new root is kept, as
+                        // the next open takes it from the temporary file.
                         //
-                        root_ = default(T);
+                        if (File.Exists(PrimaryFile))
+                        {
+                            LoadRoot();
+                        }
                         throw;
                     }
                 }

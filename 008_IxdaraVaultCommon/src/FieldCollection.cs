@@ -97,8 +97,8 @@ namespace Ixdara.Vault.Common {
         /// <param name="name">Name of the field</param>
         /// <param name="value">Value of the field or null</param>
         public void SetField(string name, string value) {
-            // A null string is never stored, so no field ever holds null and Write never has to
-            // encode one.
+            // A null string, like a null CurrencyAmount or SaleItem, is never stored, so no field
+            // ever holds null and Write never has to encode one.
             if ((value != null)) {
                 fields_[name] = value;
             }
@@ -123,21 +123,25 @@ namespace Ixdara.Vault.Common {
         }
 
         /// <summary>
-        /// Sets the value of a CurrencyAmount field
+        /// Sets the value of a CurrencyAmount field. If the value is null this call is ignored.
         /// </summary>
         /// <param name="name">Name of the field</param>
-        /// <param name="value">Value of the field</param>
+        /// <param name="value">Value of the field or null</param>
         public void SetField(string name, CurrencyAmount value) {
-            fields_[name] = value;
+            if ((value != null)) {
+                fields_[name] = value;
+            }
         }
         
         /// <summary>
-        /// Sets the value of a SaleItem field
+        /// Sets the value of a SaleItem field. If the value is null this call is ignored.
         /// </summary>
         /// <param name="name">Name of the field</param>
-        /// <param name="value">Value of the field</param>        
+        /// <param name="value">Value of the field or null</param>        
         public void SetField(string name, SaleItem value) {
-            fields_[name] = value;
+            if ((value != null)) {
+                fields_[name] = value;
+            }
         }
 
         /// <summary>
@@ -269,9 +273,13 @@ namespace Ixdara.Vault.Common {
         }
         
         public override int GetHashCode() {
-            // Hash comes from ToString, which depends on dictionary enumeration order, so two
-            // equal collections can hash differently when fields were added in a different order.
-            return this.ToString().GetHashCode();
+            // Combines each field's name and value hashes with XOR, so the hash does not depend on
+            // the order the fields were added in, and equal collections hash the same.
+            int hash = 0;
+            foreach (KeyValuePair<string, object> kvp in this.fields_) {
+                hash ^= kvp.Key.GetHashCode() ^ kvp.Value.GetHashCode();
+            }
+            return hash;
         }
 
         /// <summary>
@@ -280,16 +288,16 @@ namespace Ixdara.Vault.Common {
         /// </summary>
         private void ReadField(System.IO.Stream stream) {
             ByteArray hdr = new ByteArray(5);
-            // A single Read may return fewer bytes than asked even on a valid stream; any short
-            // read is treated as a malformed collection.
-            int len = stream.Read(hdr.Bytes, 0, 5);
+            // ReadBlock reads until the count is reached or the stream ends, so only a stream that
+            // ends early is treated as a malformed collection.
+            int len = ReadBlock(stream, hdr.Bytes, 5);
             if (len == 5) {
                 byte fieldType = hdr[0];
                 long nameLen = IntegerEncoder.Decode(hdr.SubArray(1, 2), 2, NumberEncoding.MSB);
                 long dataLen = IntegerEncoder.Decode(hdr.SubArray(3, 2), 2, NumberEncoding.MSB);
                 ByteArray fieldData = new ByteArray((int)(nameLen + dataLen));
                 // Name and data are read in one block, then split at nameLen.
-                if (stream.Read(fieldData.Bytes, 0, fieldData.Count) == fieldData.Count) {
+                if (ReadBlock(stream, fieldData.Bytes, fieldData.Count) == fieldData.Count) {
                     AddField(fieldType, fieldData.SubArray(0, (int)nameLen), fieldData.SubArray((int)nameLen, (int)dataLen));
                 } else {
                     throw new ArgumentException("stream does not contain a valid Field Collection");
@@ -448,10 +456,8 @@ namespace Ixdara.Vault.Common {
 
         private void InitFromStream(System.IO.Stream stream) {
             ByteArray hdr = new ByteArray(2);
-            // The count of bytes actually read is not checked; hdr always has Count 2, so the else
-            // branch below cannot be reached.
-            stream.Read(hdr.Bytes, 0, 2);
-            if (hdr.Count == 2) {
+            // An empty stream, or one that ends after one byte, is not a collection.
+            if (ReadBlock(stream, hdr.Bytes, 2) == 2) {
                 long count = IntegerEncoder.Decode(hdr, 2, NumberEncoding.MSB);
                 // A stream with fewer records than the count causes ReadField to throw
                 // ArgumentException.
@@ -461,6 +467,16 @@ namespace Ixdara.Vault.Common {
             } else {
                 throw new ArgumentException("stream does not contain a valid Field Collection");
             }
+        }
+
+        private static int ReadBlock(System.IO.Stream stream, byte[] buffer, int count) {
+            int total = 0;
+            int len = 1;
+            while ((total < count) && (len > 0)) {
+                len = stream.Read(buffer, total, count - total);
+                total += len;
+            }
+            return total;
         }
     }
 }

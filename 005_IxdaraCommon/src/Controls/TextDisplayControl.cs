@@ -26,7 +26,7 @@ namespace Ixdara.Common.Controls
         [Description("The display text content.")]
         [Editor("System.ComponentModel.Design.MultilineStringEditor, System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", typeof(UITypeEditor))]
         [Browsable(true)]
-        [DefaultValue(typeof(string), "Sample Text")]
+        [DefaultValue(typeof(string), "")]
         public string DisplayText
         {
             get
@@ -90,6 +90,8 @@ namespace Ixdara.Common.Controls
             format.SetMeasurableCharacterRanges(ranges);
             regions = graphics.MeasureCharacterRanges(text, font, rect, format);
             rect = regions[0].GetBounds(graphics);
+            regions[0].Dispose();
+            format.Dispose();
             return new SizeF(rect.Width, rect.Height);
         }
 
@@ -170,7 +172,8 @@ namespace Ixdara.Common.Controls
                 // 
                 textFormat.LineAlignment = StringAlignment.Near;
             }
-            e.Graphics.DrawString(displayText_, messageFont_, new SolidBrush(Color.Black), rectf, textFormat);
+            e.Graphics.DrawString(displayText_, messageFont_, Brushes.Black, rectf, textFormat);
+            textFormat.Dispose();
 
             if (scrollPanel_.Visible)
             {
@@ -186,6 +189,7 @@ namespace Ixdara.Common.Controls
                     Pen p = new Pen(Color.Black);
                     p.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
                     e.Graphics.DrawRectangle(p, new Rectangle(0, 0, ClientSize.Width - 1, ClientSize.Height - 1));
+                    p.Dispose();
                 }
             }
             else

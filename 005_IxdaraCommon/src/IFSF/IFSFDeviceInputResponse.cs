@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 
 namespace Ixdara.Common.IFSF
@@ -86,7 +87,7 @@ namespace Ixdara.Common.IFSF
         /// </summary>
         public decimal GetDecimalValue()
         {
-            return decimal.Parse(GetTextValue());
+            return decimal.Parse(GetTextValue(), CultureInfo.InvariantCulture);
         }
 
         private void AddInputValue(string data, string type, XmlElement inputElement)

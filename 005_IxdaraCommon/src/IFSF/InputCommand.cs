@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 using System.Xml;
 using GardaZo.POD;
@@ -103,7 +104,7 @@ namespace Ixdara.Common.IFSF
                     {
                         // TimeOut is read as seconds, e.g. "60" becomes one minute, and
                         // AddToElement writes TotalSeconds back, so the pair round-trips.
-                        Timeout = TimeSpan.FromSeconds(double.Parse(c_elem.Attributes["TimeOut"].Value));
+                        Timeout = TimeSpan.FromSeconds(double.Parse(c_elem.Attributes["TimeOut"].Value, CultureInfo.InvariantCulture));
                     }
                 }
             }
@@ -136,7 +137,7 @@ namespace Ixdara.Common.IFSF
 
             if (Timeout != TimeSpan.MaxValue)
             {
-                c_elem.SetAttribute("TimeOut", Timeout.TotalSeconds.ToString());
+                c_elem.SetAttribute("TimeOut", Timeout.TotalSeconds.ToString(CultureInfo.InvariantCulture));
             }
 
             element.AppendChild(c_elem);

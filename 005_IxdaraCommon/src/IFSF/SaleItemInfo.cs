@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml;
 
 namespace Ixdara.Common.IFSF
@@ -47,20 +48,20 @@ namespace Ixdara.Common.IFSF
         {
             this.ItemID = saleItemElement.Attributes["ItemID"].Value;
             this.ProductCode = saleItemElement["ProductCode"].InnerText;
-            // decimal.Parse uses the current culture, while CreateElement writes with it too, so
-            // both sides must share a decimal separator.
-            this.Amount = decimal.Parse(saleItemElement["Amount"].InnerText);
+            // Amounts are read and written with the invariant culture, so the decimal separator is
+            // a point whatever the culture of either side.
+            this.Amount = decimal.Parse(saleItemElement["Amount"].InnerText, CultureInfo.InvariantCulture);
             if (saleItemElement["UnitMeasure"] != null)
             {
                 this.UnitMeasure = saleItemElement["UnitMeasure"].InnerText;
             }
             if (saleItemElement["UnitPrice"] != null)
             {
-                this.UnitPrice = decimal.Parse(saleItemElement["UnitPrice"].InnerText);
+                this.UnitPrice = decimal.Parse(saleItemElement["UnitPrice"].InnerText, CultureInfo.InvariantCulture);
             }
             if (saleItemElement["Quantity"] != null)
             {
-                this.Quantity = decimal.Parse(saleItemElement["Quantity"].InnerText);
+                this.Quantity = decimal.Parse(saleItemElement["Quantity"].InnerText, CultureInfo.InvariantCulture);
             } 
         }
 
@@ -80,7 +81,7 @@ namespace Ixdara.Common.IFSF
             XmlElement amountElement = document.CreateElement("Amount");
             // Amount is written with two decimals, for example 12.5 becomes "12.50" and 3.456
             // rounds to "3.46".
-            amountElement.InnerText = Amount.ToString("f2");
+            amountElement.InnerText = Amount.ToString("f2", CultureInfo.InvariantCulture);
             result.AppendChild(amountElement);
 
             if (UnitMeasure != null)
@@ -94,7 +95,7 @@ namespace Ixdara.Common.IFSF
             {
                 XmlElement unitPriceElement = document.CreateElement("UnitPrice");
                 // UnitPrice keeps three decimals, for example 1.4 becomes "1.400".
-                unitPriceElement.InnerText = UnitPrice.Value.ToString("f3");
+                unitPriceElement.InnerText = UnitPrice.Value.ToString("f3", CultureInfo.InvariantCulture);
                 result.AppendChild(unitPriceElement);
             }
 
@@ -103,7 +104,7 @@ namespace Ixdara.Common.IFSF
                 XmlElement quantityElement = document.CreateElement("Quantity");
                 // Quantity uses the default decimal format, so its scale is kept as held, for
                 // example 40.00 stays "40.00".
-                quantityElement.InnerText = Quantity.Value.ToString();
+                quantityElement.InnerText = Quantity.Value.ToString(CultureInfo.InvariantCulture);
                 result.AppendChild(quantityElement);
             }
 
