@@ -52,6 +52,11 @@ namespace Tests {
       Find<TextBox>(form, t => true).Text = text;
     }
 
+    // Raises a key event as the key would: "OnKeyDown", "OnKeyPress" or "OnKeyUp".
+    static void Raise(Control c, string handler, EventArgs key) {
+      typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { key.GetType() }, null).Invoke(c, new object[] { key });
+    }
+
     [Theory, InlineData(false), InlineData(true)]
     public void EachActionEndsWithWhatItsControlHandsIt(bool smallWindow) {
       using (ConsoleUserInterface ui = new ConsoleUserInterface(new Point(10, 10), TimeSpan.Zero, smallWindow)) {
@@ -110,6 +115,44 @@ namespace Tests {
         Run(ui, backOut, f => Press(f, "X"));
         Assert.Equal(ActionResult.Cancelled, backOut.Result);
         Assert.Null(backOut.Receipt);
+      }
+    }
+
+    // Input after a control has taken what it allows: Enter on a too-short entry, a digit into a
+    // zero amount, a second digit key once a choice is made, a shorter list after stepping back.
+    [Theory, InlineData(false), InlineData(true)]
+    public void LaterInputKeepsToTheControlsLimits(bool smallWindow) {
+      using (ConsoleUserInterface ui = new ConsoleUserInterface(new Point(10, 10), TimeSpan.Zero, smallWindow)) {
+        NumericEntryAction card = new NumericEntryAction("Card:", "", 3, 19);
+        ActionResult afterShortEnter = ActionResult.Completed;
+        Run(ui, card, f => {
+          Type(f, "12");
+          Raise(Find<TextBox>(f, t => true), "OnKeyDown", new KeyEventArgs(Keys.Enter));
+          afterShortEnter = card.Result;
+          Type(f, "123");
+          Raise(Find<TextBox>(f, t => true), "OnKeyDown", new KeyEventArgs(Keys.Enter));
+        });
+        Assert.Equal(ActionResult.InProgress, afterShortEnter);
+        Assert.Equal("123", card.DataEntryText);
+
+        DecimalEntryAction amount = new DecimalEntryAction("Amount:", "0", 0, 2, 2);
+        Run(ui, amount, f => { Raise(Find<TextBox>(f, t => true), "OnKeyPress", new KeyPressEventArgs('5')); Press(f, "Done"); });
+        Assert.Equal("0.05", amount.DataEntryText);
+
+        MenuAction parity = new MenuAction("Parity?");
+        parity.AddMenuOption("None", Parity.None);
+        parity.AddMenuOption("Odd", Parity.Odd);
+        parity.AddMenuOption("Even", Parity.Even);
+        Run(ui, parity, f => { Raise(f, "OnKeyUp", new KeyEventArgs(Keys.D2)); Raise(f, "OnKeyUp", new KeyEventArgs(Keys.D3)); });
+        Assert.Equal(Parity.Odd, parity.GetSelectedTag<Parity>());
+      }
+      using (Control selector = smallWindow ? (Control)new Small.Controls.ReceiptSelectorControl() : new Standard.Controls.ReceiptSelectorControl()) {
+        PropertyInfo receipts = selector.GetType().GetProperty("Receipts");
+        receipts.SetValue(selector, new List<string> { "newest", "older", "oldest" });
+        Press(selector, "Older");
+        Press(selector, "Older");
+        receipts.SetValue(selector, new List<string> { "only" });
+        Assert.NotNull(Find<TextDisplayControl>(selector, c => c.DisplayText == "only"));
       }
     }
 

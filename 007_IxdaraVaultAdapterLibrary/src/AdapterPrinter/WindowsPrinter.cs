@@ -88,6 +88,16 @@ namespace Ixdara.Vault.AdapterLibrary.AdapterPrinter
 
                 printPos_ += charsPrintedOnPage;
                 e.HasMorePages = (printPos_ < printImage_.Length);
+                stringFormat.Dispose();
+            }
+
+            protected override void Dispose(bool disposing)
+            {
+                if (disposing)
+                {
+                    font_.Dispose();
+                }
+                base.Dispose(disposing);
             }
 
             private string printImage_;

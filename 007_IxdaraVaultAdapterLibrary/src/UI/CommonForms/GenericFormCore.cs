@@ -125,8 +125,10 @@ namespace Ixdara.Vault.AdapterLibrary.UI.CommonForms
                     this.ResumeLayout();
                     this.Visible = true;
                     // Runs even when CreateControl threw; in that case it focuses the previous
-                    // control, or throws if there was none.
-                    currentControl_.Focus();
+                    // control, if there was one, and the original exception goes on to the catch.
+                    if (currentControl_ != null) {
+                        currentControl_.Focus();
+                    }
                 }
                 // The timeout starts only after the control is on screen, so the user gets the
                 // whole timeout period to respond.

@@ -356,7 +356,7 @@ namespace Ixdara.Vault.AdapterLibrary.UI.StandardForms
 
         /// <summary>
         /// Spaces are only added in General and Hexadecimal modes. In Hexadecimal mode they do not
-        /// count toward FieldSize.
+        /// count toward FieldSize; in General mode none is added once FieldSize reaches MaxLength.
         /// </summary>
         private void spaceBtn__Click(object sender, EventArgs e)
         {
@@ -364,7 +364,10 @@ namespace Ixdara.Vault.AdapterLibrary.UI.StandardForms
             {
                 case Definitions.DataEntryType.Hexadecimal:
                 case Definitions.DataEntryType.General:
-                    entryTextBox_.AppendText(" ");
+                    if (entryType_ == Definitions.DataEntryType.Hexadecimal || this.FieldSize < entryTextBox_.MaxLength)
+                    {
+                        entryTextBox_.AppendText(" ");
+                    }
                     entryTextBox_.Focus();
                     break;                
             }

@@ -189,13 +189,13 @@ namespace Ixdara.Vault.AdapterLibrary.UI.SmallForms.Controls
         }
 
         /// <summary>
-        /// Leading zeros are stripped first so they do not count toward MaxLength. With two places,
-        /// "000123" gives "123", shown as "1.23".
+        /// The point and leading zeros are stripped first so they do not count toward MaxLength.
+        /// With two places, "000123" gives "123", shown as "1.23".
         /// </summary>
         private string FormatDecimal( string content )
         {
             string formatted = "";
-            string temp = content.TrimStart( new char[] { '0' } );
+            string temp = content.Replace( ".", "" ).TrimStart( new char[] { '0' } );
             int count = 0;
 
             foreach ( char c in temp )
@@ -378,7 +378,11 @@ namespace Ixdara.Vault.AdapterLibrary.UI.SmallForms.Controls
                     {
                         e.Handled = true;
                         e.SuppressKeyPress = true;
-                        onComplete_( this.entryTextBox_.Text );
+                        // Completes only while Done would, i.e. once the entry meets MinLength.
+                        if ( ValidateText() )
+                        {
+                            onComplete_( this.entryTextBox_.Text );
+                        }
                         break;
                     }
                 case Keys.Left:

@@ -112,10 +112,10 @@ namespace Ixdara.Vault.AdapterLibrary.UI.SmallForms.Controls
                 // Only buttons that are enabled can claim the keystroke,
                 // other keys should be propagated beyond this point.
 
-                if( buttons_[ optionNumber - 1 ].Visible )
+                if( Enabled && buttons_[ optionNumber - 1 ].Visible )
                 {
-                    // Only visible buttons claim a key. Any other digit returns false, so the
-                    // caller can pass the key on.
+                    // Only visible buttons claim a key, and none once a choice has disabled the
+                    // control. Any other digit returns false, so the caller can pass the key on.
                     SelectOption( optionNumber - 1 );
                     handled = true;
                 }
@@ -162,9 +162,14 @@ namespace Ixdara.Vault.AdapterLibrary.UI.SmallForms.Controls
                 {
                     // We need 1 extra option button for 'more options' if there are more than 10 items
                     maxOptions = 9;
-                    // A new italic Font is built on each page change, derived from the button's
-                    // current font.
-                    buttons_[ 9 ].Font = new Font( buttons_[ 9 ].Font, FontStyle.Italic );
+                    // An italic Font is built once, derived from the button's current font, and
+                    // the font it replaces is disposed.
+                    if( buttons_[ 9 ].Font.Style != FontStyle.Italic )
+                    {
+                        Font replaced = buttons_[ 9 ].Font;
+                        buttons_[ 9 ].Font = new Font( replaced, FontStyle.Italic );
+                        replaced.Dispose();
+                    }
 
                     // Paging arithmetic with 23 options: pages start at 0, 9 and 18. At 18, 18 + 9
                     // = 27 >= 23, so this is the last page: it shows options 19 to 23 and the
@@ -194,7 +199,12 @@ namespace Ixdara.Vault.AdapterLibrary.UI.SmallForms.Controls
                     int optionIndex = firstOptionIndex_ + i;
                     // Restores the regular font on the buttons that show options. This matters for
                     // the tenth button, which is italic only while it acts as the paging button.
-                    buttons_[ i ].Font = new Font( buttons_[ i ].Font, FontStyle.Regular );
+                    if( buttons_[ i ].Font.Style != FontStyle.Regular )
+                    {
+                        Font replaced = buttons_[ i ].Font;
+                        buttons_[ i ].Font = new Font( replaced, FontStyle.Regular );
+                        replaced.Dispose();
+                    }
 
                     if( optionIndex < options_.Count )
                     {

@@ -31,6 +31,7 @@ namespace Ixdara.Vault.AdapterLibrary.UI.SmallForms.Controls
                 if (value.Count < 1) throw new ArgumentOutOfRangeException("must be have 1 or more receipts");
                 receipts_ = value;
                 maxIndex_ = receipts_.Count - 1;
+                currentIndex_ = 0;
                 RefreshReceipt();
             }
         }

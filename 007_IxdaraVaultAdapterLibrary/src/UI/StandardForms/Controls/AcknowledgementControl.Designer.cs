@@ -67,7 +67,7 @@ namespace Ixdara.Vault.AdapterLibrary.UI.StandardForms.Controls
         private void okBtn__Click(object sender, EventArgs e)
         {
             Enabled = false;
-            OnAcknowledgement();
+            if (OnAcknowledgement != null) OnAcknowledgement();
         }
         #endregion
 

@@ -164,9 +164,9 @@ namespace Ixdara.Vault.AdapterLibrary.UI.StandardForms.Controls
 		private string FormatDecimal (string content)
 			{
 			string res = "";
-			// Leading zeros are dropped before the length count, so only significant digits count
-			// toward MaxLength. Decimalise then adds back the zeros it needs for padding.
-			string payload = content.TrimStart ('0');
+			// The point and leading zeros are dropped before the length count, so only significant
+			// digits count toward MaxLength. Decimalise then adds back the zeros it needs for padding.
+			string payload = content.Replace (".", "").TrimStart ('0');
 			int dataLen = 0;
 
 			foreach (char c in payload)
@@ -328,8 +328,9 @@ namespace Ixdara.Vault.AdapterLibrary.UI.StandardForms.Controls
 				case Keys.Return:
 					e.Handled = true;
 					e.SuppressKeyPress = true;
-					// Enter completes entry without checking MinLength, unlike the Done button.
-					OnComplete (entryTextBox_.Text);
+					// Enter completes entry only while the Done button would, once MinLength is met.
+					if (ValidateText ())
+						OnComplete (entryTextBox_.Text);
 					break;
 
 

@@ -127,8 +127,8 @@ namespace Ixdara.Vault.AdapterLibrary.UI.StandardForms.Controls
                 if (key == 0)
                     key = 10;
 
-            //Only accept it if the option is actually available
-                if (buttons_[key - 1].Visible)
+            //Only accept it if the option is actually available and no choice has disabled the control
+                if (Enabled && buttons_[key - 1].Visible)
                 {
                     // Goes through the same path as a click, so the digit key for the paging slot
                     // pages the list and does not report a selection.
@@ -180,8 +180,13 @@ namespace Ixdara.Vault.AdapterLibrary.UI.StandardForms.Controls
                     //First page needs an extra button for paging
                     count = 9;
 
-                    //Italic to make it clear this isn't a true option
-                    buttons_[9].Font = new Font(buttons_[9].Font, FontStyle.Italic);
+                    //Italic to make it clear this isn't a true option; the replaced font is disposed
+                    if (buttons_[9].Font.Style != FontStyle.Italic)
+                    {
+                        Font replaced = buttons_[9].Font;
+                        buttons_[9].Font = new Font(replaced, FontStyle.Italic);
+                        replaced.Dispose();
+                    }
 
                     //Determine what kind of paging option to show now, previous or next
                     if (firstOptionIndex_ + count >= options_.Count)
@@ -208,8 +213,13 @@ namespace Ixdara.Vault.AdapterLibrary.UI.StandardForms.Controls
                     //Compute the actual index into the complete list of options
                     int idx = firstOptionIndex_ + i;
 
-                    //Restore the fonts as these might have just changed
-                    buttons_[i].Font = new Font(buttons_[i].Font, FontStyle.Regular);
+                    //Restore the fonts as these might have just changed; the replaced font is disposed
+                    if (buttons_[i].Font.Style != FontStyle.Regular)
+                    {
+                        Font replaced = buttons_[i].Font;
+                        buttons_[i].Font = new Font(replaced, FontStyle.Regular);
+                        replaced.Dispose();
+                    }
 
                     //Show the button if the index works, if there isn't an option this slot gets disabled.
                     if (idx < options_.Count)

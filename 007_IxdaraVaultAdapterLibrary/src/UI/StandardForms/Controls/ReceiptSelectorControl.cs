@@ -30,8 +30,9 @@ namespace Ixdara.Vault.AdapterLibrary.UI.StandardForms.Controls
                 if (value.Count < 1) throw new ArgumentOutOfRangeException("must be have 1 or more receipts");
                 receipts_ = value;
                 // maxIndex_ must track the list, because both the button states and the click
-                // guards compare against it.
+                // guards compare against it; a new list starts again at its newest receipt.
                 maxIndex_ = receipts_.Count - 1;
+                currentIndex_ = 0;
                 RefreshReceipt();
             }
         }
