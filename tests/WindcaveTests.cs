@@ -210,6 +210,19 @@ namespace Tests {
     }
 
     [Fact]
+    public void ReprintLastReceipt_FailsWithNothingCompleted() {
+      var controller = Controller(hosts_.Fast, "S-NOREPRINT");
+      var reprint = Action(EftposAction.eAction.ReprintLastReceipt);
+      // No copy is offered for this action's own reference; were it shown, it is cancelled.
+      User(f => f is WelraRix.Eftpos.WindcaveHIT.UI.ReprintReceiptForm && f.Controls[0].Text.Contains(reprint.IbisTxnRef), f => Click(f, b => b.Name == "cancelButton"));
+      Task user = CloseErrorMessageBox();
+      DoTransaction(controller, reprint);
+      user.Wait();
+      Assert.Equal(EftposAction.eStatus.Failed, reprint.EftposStatus);
+      Assert.Equal("The details for the last Eftpos receipt could not be found.", reprint.Message);
+    }
+
+    [Fact]
     public void TerminalCancelButton_EndsTheTransactionDeclined() {
       var controller = Controller(hosts_.Slow, "S-BUTTONS");
       string feedback = "";

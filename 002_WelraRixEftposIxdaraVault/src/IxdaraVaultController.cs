@@ -332,9 +332,12 @@ namespace WelraRix.Eftpos.IxdaraVault
                     //ok transactions
                     case TransactionResult.Success:
                     case TransactionResult.Okay:
+                        this._EftposAction.EftposStatus = EftposAction.eStatus.Succeeded;
                         break;
 
                     default:
+                        this._EftposAction.EftposStatus = EftposAction.eStatus.Failed;
+                        this._EftposAction.Message = transaction.ResultText;
 
                         if (transaction is ReprintReceiptTransaction)
                         {
@@ -360,15 +363,16 @@ namespace WelraRix.Eftpos.IxdaraVault
                         break;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                this.LogAdd(ex);
+                this._EftposAction.EftposStatus = EftposAction.eStatus.Failed;
                 return;
             }
             finally
             {
-                //show SimpleActionForm success
+                //close SimpleActionForm with the outcome set above
                 this._SimpleActionForm.DialogResult = DialogResult.OK;
-                this._EftposAction.EftposStatus = EftposAction.eStatus.Succeeded;
             }
         }
 
@@ -534,6 +538,8 @@ namespace WelraRix.Eftpos.IxdaraVault
             {
                 this.IsInitialised = false;
 
+                // a session already open is closed before it is replaced
+                this.Session?.Dispose();
                 this.Session = new VaultSessionEx();
 
                 //field checks done in the EftposController and IxdaraVaultUIConfig

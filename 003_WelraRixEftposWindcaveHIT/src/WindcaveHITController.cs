@@ -393,7 +393,8 @@ namespace WelraRix.Eftpos.WindcaveHIT
                     //load the details from the last transaction for the current ibis sale ID
                     LoadLastCompletedTransaction();
 
-                    if (_EftposAction == null)
+                    // only a completed transaction is saved with a final outcome, so none was loaded without one
+                    if (!_EftposAction.IsFinal)
                     {
                         _EftposAction.EftposStatus = EftposAction.eStatus.Failed;
                         _EftposAction.Message = "The details for the last Eftpos receipt could not be found.";
@@ -740,7 +741,7 @@ namespace WelraRix.Eftpos.WindcaveHIT
 
                 _RecoverTransactionForm.ShowDialog();
                 _RecoverTransactionForm.Button1ClickedEvent -= _RecoverTransactionForm_Button1ClickedEvent;
-                _RecoverTransactionForm.Button1ClickedEvent -= _RecoverTransactionForm_Button1ClickedEvent;
+                _RecoverTransactionForm.Button2ClickedEvent -= _RecoverTransactionForm_Button2ClickedEvent;
             }
             
 
@@ -784,6 +785,7 @@ namespace WelraRix.Eftpos.WindcaveHIT
             {
                 _EftposAction.EftposStatus = EftposAction.eStatus.Failed;
                 string sMsg9 = "The Eftpos transaction reference could not be retrieved, so the outcome could not be determined.";
+                _EftposAction.Message = sMsg9;
                 _RecoverTransactionForm.BeginInvoke(new BasicDelegate(UpdateRecoverTransactionForm));
                 _RecoverTransactionForm.SetFeedbackText(sMsg9);
                 return;

@@ -43,6 +43,7 @@ namespace Ixdara.Vault.Adapter {
         }
         byte[] buffer = new byte[resource.Length];
         resource.Read(buffer, 0, buffer.Length);
+        resource.Dispose();
         Assembly assembly = Assembly.Load(buffer);//load into an assembly from bytes...only pubkey token of signed assembly will be retained
         assemblies_.Add(name, assembly);
       }
