@@ -19,8 +19,7 @@ namespace Ixdara.Vault.AdapterLibrary.UI.SmallForms.Controls
         private IContainer components = null;
 
         /// <summary>
-        /// Raised when OK is pressed; it is called without a null check, so a handler must be
-        /// attached first.
+        /// Raised when OK is pressed, if a handler is attached.
         /// </summary>
         public event AcknowledgementHandler OnAcknowledgement;
 
@@ -48,7 +47,7 @@ namespace Ixdara.Vault.AdapterLibrary.UI.SmallForms.Controls
         {
             // Disabled first so a second press cannot acknowledge twice.
             this.Enabled = false;
-            OnAcknowledgement();
+            if (OnAcknowledgement != null) OnAcknowledgement();
         }
 
         protected override void Dispose(bool disposing)
