@@ -1,10 +1,16 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
 using System.Net;
+using System.Net.Sockets;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using GardaZo.POD;
 using GardaZo.POD.Encoders;
 using GardaZo.POD.Logging;
+using GardaZo.POD.Net;
 using GardaZo.POD.Net.TCP;
 using GardaZo.POD.Streams;
 using Xunit;
@@ -31,19 +37,22 @@ namespace Tests {
       Assert.Throws<OverflowException>(() => IntegerEncoder.Decode(wide, 10, NumberEncoding.LSB));
     }
 
-    // Packed decimal numbers: two digits a byte, most significant first; too many digits or a
-    // nibble above 9 throws.
+    // Packed decimal numbers: two digits a byte, most significant first, also over a field that
+    // held data; too many digits or a nibble above 9 throws.
     [Fact]
     public void BcdNumberRoundTripsAndRejectsBadDigits() {
       ByteArray bcd = IntegerEncoder.Encode(123, 2, NumberEncoding.BCD);
       Assert.Equal(new byte[] { 0x01, 0x23 }, bcd.Bytes);
       Assert.Equal(123, IntegerEncoder.Decode(bcd, 2, NumberEncoding.BCD));
+      ByteArray used = new ByteArray(2, 0xFF);
+      NumberEncoding.BCD.NumberToBytes(123, 0, 2, used);
+      Assert.Equal(new byte[] { 0x01, 0x23 }, used.Bytes);
       Assert.Throws<OverflowException>(() => IntegerEncoder.Encode(12345, 2, NumberEncoding.BCD));
       Assert.Throws<OverflowException>(() => IntegerEncoder.Decode(new ByteArray(new byte[] { 0x1A }), 1, NumberEncoding.BCD));
     }
 
-    // Hex and BCD text: an odd length gets a leading zero, hex reads either case and writes upper
-    // case, and a character outside the alphabet throws.
+    // Hex and BCD text: an odd length gets a leading zero, also in an array that held data, hex
+    // reads either case and writes upper case, and a character outside the alphabet throws.
     [Fact]
     public void HexAndBcdTextRoundTripWithImpliedLeadingZero() {
       ByteArray hex = PODEncoding.Hex.GetByteArray("abC");
@@ -55,6 +64,21 @@ namespace Tests {
       Assert.Equal(new byte[] { 0x01, 0x23 }, bcd.Bytes);
       Assert.Equal("0123", PODEncoding.BCD.GetString(bcd));
       Assert.Throws<ArgumentException>(() => PODEncoding.BCD.GetByteArray("1A"));
+
+      byte[] used = { 0xFF, 0xFF };
+      PODEncoding.Hex.GetBytes("abC", 0, 3, used, 0);
+      Assert.Equal(new byte[] { 0x0A, 0xBC }, used);
+      used = new byte[] { 0xFF, 0xFF };
+      PODEncoding.BCD.GetBytes("123", 0, 3, used, 0);
+      Assert.Equal(new byte[] { 0x01, 0x23 }, used);
+    }
+
+    // ByteArrays equal by content are one key in a hashed set.
+    [Fact]
+    public void EqualByteArraysHashAlike() {
+      HashSet<ByteArray> set = new HashSet<ByteArray> { new ByteArray(new byte[] { 1, 2, 3 }), new ByteArray(new byte[] { 1, 2, 3 }) };
+      Assert.Single(set);
+      Assert.Contains(new ByteArray(new byte[] { 1, 2, 3 }), set);
     }
 
     // A decimal keeps its sign and scale through its 16 bytes; an IPv4 end point is a big-endian
@@ -108,6 +132,48 @@ namespace Tests {
           Assert.Throws<ObjectDisposedException>(() => stack.Top);
         }
       }
+    }
+
+    // An unresolvable name gives null, and a literal address parses without DNS.
+    [Fact]
+    public void UnresolvableNameGivesNull() {
+      Assert.Null(NetworkServices.ResolveToAddress("no-such-host.invalid", AddressFamily.InterNetwork));
+      Assert.Equal(IPAddress.Loopback, NetworkServices.ResolveToAddress("127.0.0.1", AddressFamily.InterNetwork));
+    }
+
+    // A read whose bytes have all arrived completes in Begin, and waiting on it returns at once.
+    [Fact]
+    public void ReadAlreadyArrivedIsCompleteAtOnce() {
+      BlockingCollection<TcpSocket> accepted = new BlockingCollection<TcpSocket>();
+      using (TcpSocketListener listener = new TcpSocketListener())
+      using (TcpSocket client = new TcpSocket()) {
+        listener.StartListening(accepted.Add, new IPEndPoint(IPAddress.Loopback, 0));
+        client.Connect(listener.Address);
+        TcpSocket server;
+        Assert.True(accepted.TryTake(out server, Wait));
+        using (server) {
+          server.Write(new ByteArray(new byte[] { 1, 2, 3, 4 }));
+          Assert.True(SpinWait.SpinUntil(() => client.Socket.Available >= 4, Wait));
+          IStreamReadOperation read = client.BeginRead(4);
+          Task<bool> wait = Task.Run(() => read.WaitForCompletion(Wait));
+          Assert.True(wait.Wait(Wait + Wait));
+          Assert.True(wait.Result);
+          Assert.Equal(new byte[] { 1, 2, 3, 4 }, read.End().Bytes);
+        }
+      }
+    }
+
+    // The stream's context for the thread shows in the formatted line.
+    [Fact]
+    public void StreamContextIsFormatted() {
+      LogStream stream = new LogStream("context");
+      StringWriter output = new StringWriter();
+      StreamAppender appender = new StreamAppender(output, stream);
+      appender.Start();
+      stream.Context = "lane 7";
+      new Logger("test", stream).LogInfo("hello");
+      appender.Stop();
+      Assert.Contains(", [lane 7], hello", output.ToString());
     }
 
     // A log stream drops an appender that throws; the appender after it and the next event still

@@ -121,12 +121,16 @@ namespace GardaZo.POD
 		}
 
 		/// <summary>
-		/// Uses reference identity, so two arrays equal by content may hash differently; do not use
-		/// as a dictionary key by content.
+		/// Hashes the content, so ByteArrays that Equals calls equal hash alike.
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			int result = 0;
+			for (int i = 0; i < this.buffer_.Length; i++)
+			{
+				result = result * 31 + this.buffer_[i];
+			}
+			return result;
 		}
 
 		public override string ToString()

@@ -50,8 +50,7 @@ namespace GardaZo.POD
 					catch (Exception e)
 					{
 						logger_.LogError("Dispose failed: {0}", e);
-						// Not under the counts_ lock, so concurrent failures may lose increments.
-						failedDisposeCount_ ++;
+						System.Threading.Interlocked.Increment(ref failedDisposeCount_);
 					}
 
 					lock (counts_)

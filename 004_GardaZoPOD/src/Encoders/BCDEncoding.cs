@@ -21,7 +21,13 @@ namespace GardaZo.POD.Encoders
 			// 0x01, 0x23.
 			int digit = fieldSize * 2 - 1;
 
-			// Zero and negative numbers write nothing, leaving the field's existing bytes.
+			// The field is cleared first, so the digits below are ORed into zeros and the leading
+			// digits the number does not reach (all of them for zero) read as zero.
+			for (int i = 0; i < fieldSize; i++)
+			{
+				buffer[index + i] = 0;
+			}
+
 			while ((remaining > 0) && (digit >= 0))
 			{
 				long value = remaining % 10;
@@ -30,8 +36,7 @@ namespace GardaZo.POD.Encoders
 
 				if ((digit % 2) == 0)
 				{
-					// ORs into the existing byte, so the field must be zeroed beforehand, or old
-					// bits will mix into the result.
+					// ORs into the byte whose low nibble was just written.
 					buffer[index + digit / 2] |= (byte)(value << 4);
 				}
 				else
@@ -42,7 +47,8 @@ namespace GardaZo.POD.Encoders
 				digit--;
 			}
 
-			if (remaining > 0)
+			// A negative number has no packed decimal form.
+			if ((remaining > 0) || (number < 0))
 			{
 				throw new OverflowException("number exceeds digit count");
 			}
@@ -56,7 +62,7 @@ namespace GardaZo.POD.Encoders
 			{				
 				// Each byte adds two decimal digits: 0x01, 0x23 gives 0*100+1, then 1*100+23 =
 				// 123.
-				number *= 100;
+				number = checked(number * 100);
 
 				long msd = (buffer[index + i] & 0xF0) >> 4;
 				long lsd = (buffer[index + i] & 0x0F);
@@ -73,8 +79,8 @@ namespace GardaZo.POD.Encoders
 				}
 
 				number += value;
-				// Overflow wraps to negative, and that is caught here. A large enough wrap could
-				// still land positive.
+				// The multiplication above throws on overflow; adding the last two digits can only
+				// wrap to negative, and that is caught here.
 				if (number < 0)
 				{
 					throw new OverflowException("BCD number won't fit into 64 bits");

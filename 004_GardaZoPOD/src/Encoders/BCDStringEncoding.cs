@@ -17,6 +17,11 @@ namespace GardaZo.POD.Encoders
 			byte[] bytes, int byteIndex)
 		{
 			int rem = charCount % 2;
+			// The implied leading '0' is the first byte's high nibble; the loop only ORs in its low one.
+			if (rem == 1)
+			{
+				bytes[byteIndex] = 0;
+			}
 			for (int i = rem; i < charCount + rem; i++)
 			{
 				if ((i % 2) == 0)

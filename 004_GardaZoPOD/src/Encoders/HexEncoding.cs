@@ -18,6 +18,11 @@ namespace GardaZo.POD.Encoders
 			// An odd count is treated as if a leading '0' was present: "ABC" becomes 0x0A, 0xBC.
 			// The index is shifted by rem to make that work.
 			int rem = charCount % 2;
+			// The implied leading '0' is the first byte's high nibble; the loop only ORs in its low one.
+			if (rem == 1)
+			{
+				bytes[byteIndex] = 0;
+			}
 			for ( int i = rem; i < charCount + rem; i++)
 			{
 				if ((i % 2) == 0)

@@ -68,8 +68,7 @@ namespace GardaZo.POD.Logging
 		{
 			get
 			{
-				// formattedContext_ starts as "", not null, so this branch never runs and the
-				// context is reported as empty.
+				// Null until the context is rendered; with no context it stays null.
 				if (this.formattedContext_ == null)
 				{
 					if (this.context_ != null)
@@ -159,6 +158,6 @@ namespace GardaZo.POD.Logging
 		private string message_;
 		private string formattedMessage_;
 		private object[] insertionObjects_;
-		private string formattedContext_ = "";
+		private string formattedContext_;
 	}
 }

@@ -54,8 +54,14 @@ namespace GardaZo.POD.Logging
     /// </summary>
     ~TextFileAppender()
     {
-      // Close the current log file (if open)
-      CloseCurrentFile();
+      // Close the current log file (if open). The writer's file may have been finalized
+      // already, and its error must not escape the finalizer thread.
+      try
+      {
+        CloseCurrentFile();
+      }
+      catch
+      {}
     }
 
     /// <summary>
@@ -87,7 +93,7 @@ namespace GardaZo.POD.Logging
         fileStream_.Flush();
 
         // Record the new size of the file
-        logSize_ += formattedString.Length;
+        logSize_ += fileStream_.Encoding.GetByteCount(formattedString + fileStream_.NewLine);
       }
     }
 
@@ -174,7 +180,7 @@ namespace GardaZo.POD.Logging
       fileStream_ = File.AppendText(logFileName);
 
       // Remember the log date as the log date we are now using
-      currentLogDate_ = RealTimeClock.Now.ToString("yyyyMMdd");
+      currentLogDate_ = newLogDate;
     }
 
     /// <summary>

@@ -30,14 +30,21 @@ namespace GardaZo.POD.Net
       catch
       {
         // Not an IP address, but may be a resolvable DNS name
-        IPHostEntry host = Dns.GetHostEntry(ipAddrOrDnsName);
-        // Find an entry of the requested family in the list
-        for (int i = 0; i < host.AddressList.Length && result == null; i++)
+        try
         {
-          if (host.AddressList[i].AddressFamily == family)
+          IPHostEntry host = Dns.GetHostEntry(ipAddrOrDnsName);
+          // Find an entry of the requested family in the list
+          for (int i = 0; i < host.AddressList.Length && result == null; i++)
           {
-            result = host.AddressList[i];
+            if (host.AddressList[i].AddressFamily == family)
+            {
+              result = host.AddressList[i];
+            }
           }
+        }
+        catch (SocketException)
+        {
+          // Not resolvable: null, as for a name with no address of the family
         }
       }
 

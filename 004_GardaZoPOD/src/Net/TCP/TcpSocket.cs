@@ -657,7 +657,9 @@ namespace GardaZo.POD.Net.TCP
             }
             else
             {
-              // Already got it all, don't wait for remaining
+              // Already got it all, don't wait for remaining; nothing is left to start, so
+              // WaitForCompletion need not wait for a start
+              started_ = true;
               Complete();
               // Notify the completion handler
               if (readCompleteHandler_ != null)
@@ -699,6 +701,9 @@ namespace GardaZo.POD.Net.TCP
       /// <remarks>This is not an error case!</remarks>
       private void OnReadComplete(IAsyncResult result)
       {
+        // Set once a follow-up read is put out; its completion (or StartRead's failure path) then
+        // calls the handler, not this one
+        bool restarted = false;
         try
         {
           try
@@ -716,6 +721,7 @@ namespace GardaZo.POD.Net.TCP
                 // Put out a new read request for the remainder
                 try
                 {
+                  restarted = true;
                   StartRead();
                 }
                 catch
@@ -745,7 +751,7 @@ namespace GardaZo.POD.Net.TCP
         finally
         {
           // Finally the user's method - if any
-          if (isComplete_)
+          if (isComplete_ && !restarted)
           {
             if (readCompleteHandler_ != null)
             {
