@@ -125,12 +125,7 @@ namespace GardaZo.POD
 		/// </summary>
 		public override int GetHashCode()
 		{
-			int result = 0;
-			for (int i = 0; i < this.buffer_.Length; i++)
-			{
-				result = result * 31 + this.buffer_[i];
-			}
-			return result;
+			return (int)CRC32.Compute(this.buffer_);
 		}
 
 		public override string ToString()
