@@ -121,12 +121,11 @@ namespace GardaZo.POD
 		}
 
 		/// <summary>
-		/// Uses reference identity, so two arrays equal by content may hash differently; do not use
-		/// as a dictionary key by content.
+		/// Hashes the content, so ByteArrays that Equals calls equal hash alike.
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return (int)CRC32.Compute(this.buffer_);
 		}
 
 		public override string ToString()
