@@ -214,8 +214,9 @@ namespace Tests {
       }
     }
 
-    // A request on the POS end of the session, framed as the Vault library frames it.
-    private static void Send(Socket pos, string type, string id) {
+    // A request on the POS end of the session, framed as the Vault library frames it; the last
+    // bytes of the body are left out when cut is given.
+    private static void Send(Socket pos, string type, string id, int cut = 0) {
       FieldCollection request = new FieldCollection();
       request.SetField(VaultField.TxType, type);
       request.SetField(VaultField.TxID, id);
@@ -223,7 +224,7 @@ namespace Tests {
       MemoryStream stream = new MemoryStream();
       request.Write(stream);
       pos.Send(IntegerEncoder.Encode(stream.Length, 4, NumberEncoding.MSB).Bytes);
-      pos.Send(stream.ToArray());
+      pos.Send(stream.ToArray(), (int)stream.Length - cut, SocketFlags.None);
     }
 
     private static byte[] Receive(Socket pos, int count) {
@@ -254,7 +255,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void ARequestThatArrivesWhileAnotherRunsIsServedAfterIt() {
+    public void ARequestThatArrivesWhileAnotherRunsIsServedAfterItAndACutRequestEndsTheSession() {
       using (Lane lane = new Lane(PosConfig()))
       using (PinPad terminal = new PinPad(PinPad.DefaultPort, false, null, TimeSpan.FromSeconds(3)) { Log = new StringWriter() })
       using (SessionController controller = new SessionController(lane.Arguments, false)) {
@@ -267,7 +268,10 @@ namespace Tests {
           Send(pos, "PurchaseTransaction", "R2");
           Assert.Equal("Success", Receive(pos).GetField<string>(VaultField.Result));
           Assert.Equal("Success", Receive(pos).GetField<string>(VaultField.Result));
-          controller.CloseSession();
+          // The rest of the body would come after the adapter's three seconds: the part is not
+          // taken as a request.
+          Send(pos, "PurchaseTransaction", "R3", 2);
+          Assert.Equal(0, pos.Receive(new byte[4]));
           Assert.True(loop.Join(10000));
         }
       }
